@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Uses the base setup and cleanup with no extra behaviour.
+/// </summary>
+public class Screen_AttackEnd : GUIScreen
+{
+	public override void Cleanup()
+	{
+		base.Cleanup();
+	}
+
+	public override void Setup()
+	{
+		base.Setup();
+	}
+}
