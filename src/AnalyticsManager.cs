@@ -28,7 +28,7 @@ public class AnalyticsManager : MonoBehaviour
 		_GAv3.LogScreen(new AppViewHitBuilder().SetScreenName(title));
 	}
 
-	public static void LogEvent(string category, string action, string label, int value)
+	public static void LogEvent(string category, string action, string label, int value = 0)
 	{
 		if (_GAv3 == null) return;
 		_GAv3.LogEvent(new EventHitBuilder().SetEventCategory(category).SetEventAction(action).SetEventLabel(label).SetEventValue(value));

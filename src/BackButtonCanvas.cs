@@ -23,6 +23,11 @@ public class BackButtonCanvas : MonoBehaviour
 
 	void Awake() {
 		_hidden = true;
+		_singleton = this;
+		_panel = transform.Find("Panel").gameObject;
+		_cockpit = GameObject.Find("Cockpit");
+		_displays = GameObject.Find("Displays");
+		Cardboard.SDK.OnBackButton += OnBackButtonPressed;
 	}
 
 	public static void Hide() {

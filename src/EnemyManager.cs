@@ -581,7 +581,7 @@ public class EnemyManager : MonoBehaviour
         {
             return 0.0f;
         }
-        if (GameManager.phase != GameManager.GamePhase.InProgress)
+        if (GameManager.phase != GameManager.GamePhase.Battle)
         {
             return 0.0f;
         }

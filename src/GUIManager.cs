@@ -141,7 +141,7 @@ public class GUIManager : MonoBehaviour
 			{
 				msg += "+ ";
 				numStars++;
-				AnalyticsManager.LogEvent("Challenges", "Drones", "Pass", StatTracker.tankKills);
+				AnalyticsManager.LogEvent("Challenges", "Drones", "Pass", StatTracker.droneKills);
 			}
 			else
 			{

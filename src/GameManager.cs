@@ -167,7 +167,7 @@ public class GameManager : MonoBehaviour {
 			_singleton.EndBattle();
 			break;
 		case GamePhase.Build:
-			TalrarexCrosshair3D.SetReticle(TalrarexCrosshair3D.ReticleType._3Dsolid);
+			TalrarexCrosshair3D.SetReticle((int)TalrarexCrosshair3D.ReticleType._3Dsolid);
 			break;
 		case GamePhase.PreBuild:
 			break;

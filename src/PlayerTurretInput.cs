@@ -35,7 +35,7 @@ public class PlayerTurretInput : MonoBehaviour
     void TurretInputAction()
     {
         // ignore other input if in active gameplay
-        if(GameManager.mode != GameManager.GameMode.Gameplay || GameManager.phase != GameManager.GameplayPhase.Active)
+        if(GameManager.mode != GameManager.GameMode.Gameplay || GameManager.phase != GameManager.GamePhase.Battle)
         {
             return;
         }

@@ -52,6 +52,8 @@ public class TalrarexCrosshair3D : MonoBehaviour
 
     public enum FadeState { Done, FadeIn, FadeOut };
 
+    public enum ReticleType { Rocket, Missile, Gun, _3Dsolid }
+
     private static bool _hidden;
     private static bool _enabled;
 

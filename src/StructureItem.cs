@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class StructureItem : MonoBehaviour
+{
+	public int repairCost = 50;
+}
