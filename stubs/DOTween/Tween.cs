@@ -17,7 +17,7 @@ namespace DG.Tweening {
 		bool _started;
 		bool _complete;
 		bool _killed;
-		float _elapsed;
+		double _elapsed;
 
 		// Reads the start value from the getter.
 		internal abstract void Begin();
@@ -48,7 +48,8 @@ namespace DG.Tweening {
 				Begin();
 			}
 			_elapsed += deltaTime;
-			if (loops != -1 && _elapsed >= duration * loops) {
+			// Summed frame times can fall a hair short of a round end, so it is reached within 1e-5 s.
+			if (loops != -1 && _elapsed >= duration * loops - 1e-5) {
 				_complete = true;
 				// A yoyo with an even number of loops ends where it started.
 				Apply(loopType == LoopType.Yoyo && loops % 2 == 0 ? 0f : 1f);
@@ -57,7 +58,7 @@ namespace DG.Tweening {
 				return;
 			}
 			int loop = (int)(_elapsed / duration);
-			float t = (_elapsed - loop * duration) / duration;
+			float t = (float)((_elapsed - loop * duration) / duration);
 			if (loopType == LoopType.Yoyo && loop % 2 == 1) t = 1f - t;
 			Apply(Evaluate(t));
 		}

@@ -10,7 +10,7 @@ namespace Holoville.HOTween {
 		TweenParms _parms;
 		object[] _starts;
 		bool _killed;
-		float _elapsed;
+		double _elapsed;
 
 		internal Tweener(object target, float duration, TweenParms parms) {
 			_target = target;
@@ -33,7 +33,8 @@ namespace Holoville.HOTween {
 			}
 			_elapsed += deltaTime;
 			bool yoyo = _parms.loopType == LoopType.Yoyo;
-			if (_parms.loops != -1 && _elapsed >= _duration * _parms.loops) {
+			// Summed frame times can fall a hair short of a round end, so it is reached within 1e-5 s.
+			if (_parms.loops != -1 && _elapsed >= _duration * _parms.loops - 1e-5) {
 				// A yoyo with an even number of loops ends where it started.
 				bool back = yoyo && _parms.loops % 2 == 0;
 				Apply(back ? 0f : 1f, back);
@@ -44,7 +45,7 @@ namespace Holoville.HOTween {
 				return;
 			}
 			int loop = (int)(_elapsed / _duration);
-			float t = (_elapsed - loop * _duration) / _duration;
+			float t = (float)((_elapsed - loop * _duration) / _duration);
 			bool backward = yoyo && loop % 2 == 1;
 			Apply(backward ? 1f - t : t, backward);
 		}

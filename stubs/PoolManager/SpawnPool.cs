@@ -29,11 +29,13 @@ namespace PathologicalGames {
 				PrefabPool prefabPool = new PrefabPool();
 				prefabPool.prefab = prefab;
 				_prefabPools[prefab.name] = prefabPool;
-				prefabPool.despawned.Add(MakeInstance(prefabPool));
+				Transform instance = MakeInstance(prefabPool);
+				instance.gameObject.SetActive(false);
+				prefabPool.despawned.Add(instance);
 			}
 		}
 
-		// An inactive copy of the prefab under the pool, named like "Gun_1(Clone)001".
+		// A copy of the prefab under the pool, named like "Gun_1(Clone)001".
 		Transform MakeInstance(PrefabPool prefabPool) {
 			GameObject instance = (GameObject)Instantiate(prefabPool.prefab.gameObject);
 			prefabPool.made++;

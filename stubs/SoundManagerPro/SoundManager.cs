@@ -11,7 +11,7 @@ public static class SoundManager {
 	const float ClipLength = 1f;
 
 	class PendingEnd {
-		public float timeLeft;
+		public double timeLeft;
 		public SfxEndCallback callback;
 	}
 
@@ -44,11 +44,12 @@ public static class SoundManager {
 		volume = 1f;
 	}
 
-	// Game time, so clips stand while timeScale is 0. A callback may play another clip.
+	// Game time, so clips stand while timeScale is 0. Summed frame times can fall a hair short of a
+	// round end, so it is reached within 1e-5 s. A callback may play another clip.
 	static void Update() {
 		foreach (PendingEnd end in _pending.ToArray()) {
 			end.timeLeft -= Time.deltaTime;
-			if (end.timeLeft <= 0f) {
+			if (end.timeLeft <= 1e-5) {
 				_pending.Remove(end);
 				end.callback();
 			}

@@ -108,7 +108,7 @@ namespace UnityEngine {
 			c._gameObject = this;
 			_components.Add(c);
 			Engine.RegisterComponent(c);
-			if (activeInHierarchy) Engine.Wake(c);
+			if (_transform != null && activeInHierarchy) Engine.Wake(c);
 			return c;
 		}
 
