@@ -1,0 +1,36 @@
+// Starts the player's scene for a test and reads what the screens show.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play {
+	/// <summary>Loads the scene afresh with these PlayerPrefs (name, value pairs) and runs its first frame.</summary>
+	public static Player Start(params object[] prefs) {
+		PlayerPrefs.DeleteAll();
+		for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetInt((string)prefs[i], (int)prefs[i + 1]);
+		Scene.Load();
+		Engine.Step();
+		return new Player(TextWriter.Null);
+	}
+
+	/// <summary>From the title through the ride and the help dialog into the battle.</summary>
+	public static Player ToBattle(params object[] prefs) {
+		Player p = Start(prefs);
+		p.Tap();
+		p.Wait(18f);
+		p.Wait(2.5f);
+		p.Tap();
+		p.Wait(3.5f);
+		return p;
+	}
+
+	/// <summary>The text an object of that name shows on screen, or null.</summary>
+	public static string Screen(string name) {
+		foreach (var t in Engine.ScreenTexts()) {
+			if (t.Key == name) return t.Value;
+		}
+		return null;
+	}
+}
