@@ -93,10 +93,10 @@ public class Player {
 		Engine.Step();
 	}
 
-	/// <summary>A loud sound into the microphone for half a second.</summary>
+	/// <summary>A loud sound into the microphone for a moment (a fifth of a second).</summary>
 	public void Shout() {
-		Microphone.Shout(0.5f);
-		Engine.Step();
+		Microphone.Shout(0.2f);
+		Engine.Run(0.2f);
 	}
 
 	/// <summary>Mode, phase, level, money, shield, energy, weapon, ammo, then the enemies and buildings with their positions.</summary>

@@ -201,7 +201,7 @@ public static class Scene {
 
 		Path(Obj("SuckerPaths"), "SuckerPath_1", new Vector3(120f, 60f, 300f), new Vector3(80f, 40f, 200f), new Vector3(50f, 20f, 100f), new Vector3(34f, 8f, 60f));
 		Path(Obj("ShooterPaths"), "ShooterPath_1", new Vector3(-150f, 50f, 250f), new Vector3(-60f, 45f, 150f), new Vector3(0f, 45f, 110f), new Vector3(80f, 50f, 180f));
-		Path(Obj("BomberPaths"), "BomberPath_1", new Vector3(-200f, 45f, 45f), new Vector3(0f, 45f, 45f), new Vector3(100f, 45f, 45f), new Vector3(250f, 45f, 45f));
+		Path(Obj("BomberPaths"), "BomberPath_1", new Vector3(-120f, 45f, 45f), new Vector3(0f, 45f, 45f), new Vector3(100f, 45f, 45f), new Vector3(220f, 45f, 45f));
 		Path(Obj("FighterPaths"), "FighterPath_1", new Vector3(200f, 80f, 300f), new Vector3(60f, 60f, 150f), new Vector3(-60f, 60f, 150f), new Vector3(-200f, 80f, 300f));
 	}
 
@@ -413,7 +413,9 @@ public static class Scene {
 
 	static GameObject Enemy(string name, string layer) {
 		GameObject go = Prefab(name, Layer(layer), "Enemy");
-		go.AddComponent<Rigidbody>().isKinematic = true;
+		Rigidbody body = go.AddComponent<Rigidbody>();
+		body.isKinematic = true;
+		body.mass = 20f;
 		return go;
 	}
 
@@ -488,8 +490,10 @@ public static class Scene {
 
 	static GameObject PlasmaBall(string name, bool drone) {
 		GameObject go = Prefab(name, 0, "Untagged");
+		DroneProjectileController shot = drone ? go.AddComponent<BallProjectileController>() : go.AddComponent<DroneProjectileController>();
+		shot.speed = 40f;
 		if (drone) {
-			BallProjectileController ball = go.AddComponent<BallProjectileController>();
+			BallProjectileController ball = (BallProjectileController)shot;
 			ball.ballTransform = Obj("Ball", go).transform;
 			ball.ballRenderer = Paint(ball.ballTransform.gameObject, Color.blue);
 			ball.haloRenderer = Paint(Obj("Halo", go), Color.white);
@@ -497,7 +501,6 @@ public static class Scene {
 			ball.endHaloColor = Color.yellow;
 			ball.spinSpeed = 90f;
 		}
-		go.AddComponent<DroneProjectileController>().speed = 40f;
 		go.AddComponent<Rigidbody>().useGravity = false;
 		Sphere(go, 0.3f, false);
 		return go;

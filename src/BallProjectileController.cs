@@ -18,6 +18,7 @@ public class BallProjectileController : DroneProjectileController
 
 	void Awake () 
 	{
+		base.Awake();
 		_startColor = ballRenderer.material.color;
 	}
 	

@@ -1,4 +1,5 @@
 // Starts the player's scene for a test and reads what the screens show.
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,15 @@ static class Play {
 		p.Tap();
 		p.Wait(3.5f);
 		return p;
+	}
+
+	/// <summary>Runs frames until the condition holds (true) or the time is up (false).</summary>
+	public static bool Until(Func<bool> condition, float maxSeconds) {
+		for (int i = 0; i < maxSeconds * 60f; i++) {
+			if (condition()) return true;
+			Engine.Step();
+		}
+		return condition();
 	}
 
 	/// <summary>The text an object of that name shows on screen, or null.</summary>
