@@ -265,11 +265,11 @@ public class BaseManager : MonoBehaviour {
         }
 
         float baseLeft = 0f;
-        if (amountUsed > 0) {
+        if (amountUsed < amount) {
             for (int i = 0; i < _batteries.Length; i++) {
                 BatteryStructure batt = _batteries[i];
-                if (batt.charge >= amountUsed) {
-                    amountUsed += batt.ConsumeNRG(amountUsed);
+                if (batt.charge >= amount - amountUsed) {
+                    amountUsed += batt.ConsumeNRG(amount - amountUsed);
                 }
                 baseLeft += batt.charge;
             }

@@ -138,4 +138,45 @@ public class BattleTests {
 		Assert.Equal(2, StatTracker.droneKills);
 		Assert.False(drones[2].GetComponent<FlyingEnemyObjectController>().dying);
 	}
+
+	static Transform Build(string prefab, string lot) {
+		Transform t = PoolManager.Pools["Structures"].Spawn(prefab);
+		t.position = GameObject.Find(lot).transform.position;
+		return t;
+	}
+
+	[Fact]
+	public void TowersShootTheirKindOfEnemyInBurstsAndCoolDownBlack() {
+		Player p = Play.ToBattle();
+		Transform gun = Build("Gun_1", "Lot_4"), laser = Build("Laser_1", "Lot_3");
+		EnemyManager.StartGroundEnemy(GameObject.Find("SpawnPoint_1").transform, AttackWave.AttackType.Tank, Vector3.zero);
+		EnemyItem tank = Spawned("Tank")[0].GetComponent<EnemyItem>();
+		EnemyItem drone = Hover("Drone_Shoot", new Vector3(-10f, 45f, 160f)).GetComponent<EnemyItem>();
+		GunTowerController gunner = gun.GetComponent<GunTowerController>();
+		Assert.True(Play.Until(() => gunner.currentTarget == tank.gameObject, 20f));
+		float hp = tank.curHP;
+		p.Wait(3.2f);
+		Assert.Equal(hp - 3 * gunner.damage, tank.curHP);
+		Assert.False(gunner.canShoot);
+		Assert.Equal(Color.black, gun.GetComponent<MeshRenderer>().materials[0].color);
+		p.Wait(2f);
+		Assert.True(gunner.canShoot);
+		Assert.True(drone.curHP < drone.HP);
+	}
+
+	[Fact]
+	public void BatteriesChargeTheBaseAndEnergyTanksDrainIt() {
+		Player p = Play.ToBattle();
+		p.Wait(3f);
+		Assert.Equal(600f, BaseManager.NRG);
+		Assert.Equal("ENERGY\n600 / 600", Play.Screen("EnergyText"));
+		EnemyManager.StartGroundEnemy(GameObject.Find("SpawnPoint_2").transform, AttackWave.AttackType.EnergyTank, Vector3.zero);
+		Transform tanker = Spawned("Tanker_Sucker")[0].transform;
+		Assert.True(Play.Until(() => BaseManager.NRG < 600f, 25f));
+		Assert.InRange(tanker.position.z, 50f, 75f);
+		Assert.Equal("ENERGY\n" + Mathf.RoundToInt(BaseManager.NRG) + " / 600", Play.Screen("EnergyText"));
+
+		BaseManager.ConsumeEnergy(30f);
+		foreach (BatteryStructure b in Object.FindObjectsOfType<BatteryStructure>()) Assert.Equal(95f, b.charge);
+	}
 }
