@@ -174,6 +174,9 @@ public class BaseManager : MonoBehaviour {
         }
 
         PoolManager.Pools["Structures"].DespawnAll();
+        foreach (EmptyStructure empty in _empties) {
+            empty.occupyingStructure = null;
+        }
         ToggleEmptyColliders(false);
         _damageSustained = 0;
     }

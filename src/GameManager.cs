@@ -261,6 +261,7 @@ public class GameManager : MonoBehaviour {
 	private void StartBattle() {
 		BaseManager.ResetForBattle();
 		PlayerManager.Reset();
+		PlayerManager.Reload();
 		CockpitConsoleShield.UpdateEnergy(PlayerManager.curHP);
 		
 		GUIManager.HideScreen();

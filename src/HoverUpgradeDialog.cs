@@ -28,6 +28,8 @@ public class HoverUpgradeDialog : HoverChoice {
 		Transform newBuilding = PoolManager.Pools["Structures"].Spawn(_nextObject.resourceName);
 		newBuilding.position = _building.gameObject.transform.position;
 		newBuilding.rotation = _building.gameObject.transform.rotation;
+		foreach (EmptyStructure lot in FindObjectsOfType<EmptyStructure>())
+			if (lot.occupyingStructure == _building) lot.occupyingStructure = newBuilding.GetComponent<PlayerStructure>();
 		_building.gameObject.SendMessage("Remove");
 		AnalyticsManager.LogEvent("Input", "OK", "Select", 0);
 		GUIManager.ClearCurrentStructure();

@@ -67,7 +67,7 @@ public class ProjectorGUI : MonoBehaviour
 			{
 				_pool.Despawn(t.transform);
 				_trackables.Remove(t);
-				return;
+				break;
 			}
 		}
 

@@ -49,9 +49,9 @@ public class VRHUDManager : MonoBehaviour {
 				return true;
 			}
 		}
-		// Reached whenever no inactive object remains, so lockon is stopped on each pass that
-		// finds nothing to remove.
-		CockpitConsoleRadar.StopLockon();
+		if (_trackables.Count <= 0) {
+			CockpitConsoleRadar.StopLockon();
+		}
 		return false;
 	}
 	public static VRHUDManager _singleton;

@@ -74,6 +74,11 @@ namespace UnityEngine {
 					if (!g._destroyed && g.transform.root.gameObject._keepOnLoad) kept.Add(g);
 				}
 			}
+			// Unloading the old scene sends OnDisable and OnDestroy, as Unity does.
+			foreach (GameObject g in _objects.ToArray()) {
+				if (kept.Contains(g)) continue;
+				foreach (Component c in g._components.ToArray()) Shut(c, true);
+			}
 			foreach (GameObject g in _objects) {
 				if (kept.Contains(g)) continue;
 				g._destroyed = true;
@@ -128,6 +133,7 @@ namespace UnityEngine {
 			RunInvokes();
 			CallAll("LateUpdate");
 			if (LateFrame != null) LateFrame();
+			CallAll("OnGUI");
 			Input.EndFrame();
 			if (_pendingLevel != null) DoLoad(_pendingLevel, false);
 		}
