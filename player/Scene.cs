@@ -387,8 +387,9 @@ public static class Scene {
 		impact.AddComponent<ParticleSystem>().duration = 0.5f;
 		impact.AddComponent<AutoDespawn>();
 		Pool(pools, "FX", impact);
-		Pool(pools, "Missiles", Shot<BulletController>("Bullet", 0.25f, "PlayerBullet"), Shot<RocketController>("PlayerMissile", 0.5f, "Untagged"),
-			Shot<HomingMissile>("GuidedMissile", 0.5f, "Untagged"));
+		GameObject guided = Shot<HomingMissile>("GuidedMissile", 0.5f, "Untagged");
+		guided.GetComponent<HomingMissile>().damage = 10;
+		Pool(pools, "Missiles", Shot<BulletController>("Bullet", 0.25f, "PlayerBullet"), Shot<RocketController>("PlayerMissile", 0.5f, "Untagged"), guided);
 		Pool(pools, "Structures", Tower<GunStructure>("Gun_1", 0), Tower<GunStructure>("Gun_2", 1), Tower<LaserStructure>("Laser_1", 0),
 			Tower<LaserStructure>("Laser_2", 1), Refinery("Refinery_1", 0.5f), Refinery("Refinery_2", 1f), Power("Power_1", 2), Power("Power_2", 4));
 		GameObject box = Prefab("ProjectedHUDBox", 0, "Untagged");
