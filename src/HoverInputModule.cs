@@ -27,7 +27,7 @@ public class HoverInputModule : BaseInputModule
 			var pointer = new PointerEventData(_es);
 			ExecuteEvents.Execute(_selected, pointer, ExecuteEvents.pointerExitHandler);
 		}
-		_selected = hoverChoice.currentButton.gameObject;
+		_selected = hoverChoice.currentButton != null ? hoverChoice.currentButton.gameObject : null;
 		if(_selected != null) {
 			var pointer = new PointerEventData(_es);
 			pointer.pointerEnter = _selected;

@@ -85,6 +85,7 @@ public class GameTests {
 		Assert.False(Application.quitRequested);
 		p.Tap();
 		Assert.True(Application.quitRequested);
+		p.Back();
 	}
 
 	[Fact]
