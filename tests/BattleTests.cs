@@ -88,6 +88,8 @@ public class BattleTests {
 	public void ShotsAtTheShieldTakeItsHPAndFlashRedUntilTheGameIsOver() {
 		Player p = Play.ToBattle();
 		Renderer fader = GameObject.Find("Fader").GetComponent<Renderer>();
+		EnemyManager.StartGroundEnemy(GameObject.Find("SpawnPoint_1").transform, AttackWave.AttackType.Tank, Vector3.zero);
+		Assert.True(Play.Until(() => Spawned("TankPlasmaBall").Count > 0, 20f));
 		Assert.True(Play.Until(() => PlayerManager.curHP < 10, 40f));
 		Assert.Equal(9, PlayerManager.curHP);
 		Assert.True(fader.material.color.r == 1f && fader.material.color.g == 0f && fader.material.color.a > 0.9f);
