@@ -10,39 +10,22 @@ namespace UnityEngine {
 		static readonly string[] _engineOwn = { "_gameObject", "_order", "_destroyed", "_awoken", "_started", "_onEnableDone", "_parent", "_children", "_instanced" };
 
 		public static Object Clone(Object original) {
-			Transform t = original is GameObject ? ((GameObject)original).transform : (original is Component ? ((Component)original).transform : null);
-			return t == null ? Clone(original, Vector3.zero, Quaternion.identity, false) : Clone(original, t.position, t.rotation, false);
-		}
-
-		public static Object Clone(Object original, Vector3 position, Quaternion rotation) {
-			return Clone(original, position, rotation, true);
-		}
-
-		static Object Clone(Object original, Vector3 position, Quaternion rotation, bool place) {
 			if (!(original is GameObject) && !(original is Component)) {
-				var map0 = new Dictionary<object, object>();
 				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				map0[original] = copy;
-				CopyFields(original, copy, map0, true);
+				CopyFields(original, copy, new Dictionary<object, object> { { original, copy } }, true);
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
 			GameObject source = original is GameObject ? (GameObject)original : ((Component)original).gameObject;
 			var map = new Dictionary<object, object>();
 			var made = new List<GameObject>();
-			bool wasBuilding = Engine.building;
 			GameObject root = Make(source, null, map, made);
 			foreach (var pair in new List<KeyValuePair<object, object>>(map)) {
 				if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map, false);
 			}
 			root.name = source.name + "(Clone)";
-			if (place) {
-				root.transform.position = position;
-				root.transform.rotation = rotation;
-			} else {
-				root.transform.localPosition = source.transform.position;
-				root.transform.localRotation = source.transform.rotation;
-			}
+			root.transform.localPosition = source.transform.position;
+			root.transform.localRotation = source.transform.rotation;
 			root.transform.localScale = source.transform.localScale;
 			if (root.activeInHierarchy) Engine.Activate(root);
 			foreach (GameObject g in made) {

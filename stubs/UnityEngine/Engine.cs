@@ -30,14 +30,12 @@ namespace UnityEngine {
 			public MonoBehaviour owner;
 			public string method;
 			public double due;
-			public float repeat;
 		}
 
 		static readonly List<GameObject> _objects = new List<GameObject>();
 		static readonly List<Component> _componentList = new List<Component>();
 		static readonly List<Coroutine> _coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
-		static readonly List<KeyValuePair<double, Action>> _scheduled = new List<KeyValuePair<double, Action>>();
 		static readonly List<string> _sceneNames = new List<string>();
 		static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
 		static int _order;
@@ -53,7 +51,6 @@ namespace UnityEngine {
 
 		public static string sceneName { get; private set; }
 		internal static int sceneIndex { get { return _sceneNames.IndexOf(sceneName); } }
-		internal static bool building { get { return _building; } }
 
 		/// <summary>Loads a fresh scene: clears the old one, resets time, input and the stand-ins, builds, then wakes it.</summary>
 		public static void Load(string name, Action build) {
@@ -89,7 +86,6 @@ namespace UnityEngine {
 			_componentList.RemoveAll(c => c._destroyed);
 			_coroutines.RemoveAll(c => c._owner._destroyed);
 			_invokes.RemoveAll(i => i.owner._destroyed);
-			_scheduled.Clear();
 			_pendingLevel = null;
 			if (fresh) {
 				errors.Clear();
@@ -231,7 +227,7 @@ namespace UnityEngine {
 				mb._onEnableDone = false;
 				Call(mb, "OnDisable");
 			}
-			StopCoroutines(mb, null, null);
+			StopCoroutines(mb, null);
 			if (destroying) {
 				CancelInvoke(mb, null);
 				if (mb._awoken) Call(mb, "OnDestroy");
@@ -307,40 +303,26 @@ namespace UnityEngine {
 			_coroutines.RemoveAll(c => c._done || c._stopped);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string name, IEnumerator routine) {
+		internal static void StopCoroutines(MonoBehaviour owner, string name) {
 			foreach (Coroutine co in _coroutines) {
-				if (co._owner != (object)owner) continue;
-				if (name != null && co._name != name) continue;
-				if (routine != null && co._routine != routine) continue;
-				co._stopped = true;
+				if (co._owner == (object)owner && (name == null || co._name == name)) co._stopped = true;
 			}
 		}
 
-		// Invoke, and the engine's own timers
+		// Invoke
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) {
-			_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time._time + time, repeat = repeat });
+		internal static void AddInvoke(MonoBehaviour owner, string method, float time) {
+			_invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time._time + time });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method) {
 			_invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method) {
-			return _invokes.Exists(i => i.owner == (object)owner && i.method == method);
-		}
-		internal static void Schedule(double time, Action action) {
-			_scheduled.Add(new KeyValuePair<double, Action>(time, action));
 		}
 
 		static void RunInvokes() {
 			foreach (InvokeEntry i in _invokes.ToArray()) {
 				if (!_invokes.Contains(i) || Time._time + Eps < i.due) continue;
-				if (i.repeat > 0f) i.due += i.repeat; else _invokes.Remove(i);
+				_invokes.Remove(i);
 				if (!i.owner._destroyed) Messages.Call(i.owner, i.method, null);
-			}
-			foreach (var s in _scheduled.ToArray()) {
-				if (Time._time + Eps < s.Key) continue;
-				_scheduled.Remove(s);
-				s.Value();
 			}
 		}
 	}

@@ -5,7 +5,6 @@ namespace UnityEngine.EventSystems {
 	public interface IEventSystemHandler { }
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
 	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
 	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 
 	public class UIBehaviour : MonoBehaviour {
@@ -30,7 +29,6 @@ namespace UnityEngine.EventSystems {
 	public class PointerEventData : BaseEventData {
 		public GameObject pointerEnter;
 		public Vector3 worldPosition;
-		public Vector2 position;
 
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
@@ -39,13 +37,9 @@ namespace UnityEngine.EventSystems {
 	public class EventSystem : UIBehaviour {
 		GameObject _selected;
 
-		public static EventSystem current { get; set; }
 		public GameObject currentSelectedGameObject { get { return _selected; } }
 
 		public void SetSelectedGameObject(GameObject selected) { _selected = selected; }
-		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { _selected = selected; }
-
-		protected override void OnEnable() { current = this; }
 
 		protected virtual void Update() {
 			foreach (BaseInputModule m in GetComponents<BaseInputModule>()) {
@@ -78,9 +72,6 @@ namespace UnityEngine.EventSystems {
 		}
 		public static EventFunction<IPointerExitHandler> pointerExitHandler {
 			get { return (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d)); }
-		}
-		public static EventFunction<IPointerClickHandler> pointerClickHandler {
-			get { return (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d)); }
 		}
 		public static EventFunction<ISubmitHandler> submitHandler {
 			get { return (h, d) => h.OnSubmit(d); }

@@ -87,20 +87,6 @@ namespace UnityEngine {
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) {
-			foreach (GameObject go in Engine.SceneObjects()) {
-				if (go.tag == tag && go.activeInHierarchy) return go;
-			}
-			return null;
-		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) {
-			var list = new List<GameObject>();
-			foreach (GameObject go in Engine.SceneObjects()) {
-				if (go.tag == tag && go.activeInHierarchy) list.Add(go);
-			}
-			return list.ToArray();
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) {
@@ -143,12 +129,6 @@ namespace UnityEngine {
 			}
 			return default(T);
 		}
-		public Component GetComponent(Type type) {
-			foreach (Component c in _components) {
-				if (type.IsInstanceOfType(c)) return c;
-			}
-			return null;
-		}
 		public T[] GetComponents<T>() {
 			var list = new List<T>();
 			foreach (Component c in _components) {
@@ -183,11 +163,6 @@ namespace UnityEngine {
 			}
 			return default(T);
 		}
-		public T[] GetComponentsInParent<T>() {
-			var list = new List<T>();
-			for (Transform t = _transform; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
-		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -197,14 +172,13 @@ namespace UnityEngine {
 				Engine.ReportError(new InvalidOperationException("SendMessage " + methodName + " has no receiver!"));
 			}
 		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) {
 			bool got = false;
-			for (Transform t = _transform; t != null; t = t.parent) got |= t.gameObject.Deliver(methodName, value);
+			for (Transform t = _transform; t != null; t = t.parent) got |= t.gameObject.Deliver(methodName, null);
 			if (!got && options == SendMessageOptions.RequireReceiver) {
 				Engine.ReportError(new InvalidOperationException("SendMessage " + methodName + " has no receiver!"));
 			}
 		}
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			var tree = new List<GameObject>();
 			CollectTree(tree);

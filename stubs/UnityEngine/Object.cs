@@ -41,11 +41,6 @@ namespace UnityEngine {
 				obj._destroyed = true;
 			}
 		}
-		public static void Destroy(Object obj, float t) {
-			if (t <= 0f) { Destroy(obj); return; }
-			Engine.Schedule(Time.time + t, () => Destroy(obj));
-		}
-		public static void DestroyImmediate(Object obj) { Destroy(obj); }
 
 		public static void DontDestroyOnLoad(Object target) {
 			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
@@ -53,11 +48,6 @@ namespace UnityEngine {
 		}
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
-			Object o = Cloner.Clone(original, position, rotation);
-			return o;
-		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type) {
@@ -90,27 +80,15 @@ namespace UnityEngine {
 
 		public bool CompareTag(string t) { return _gameObject.CompareTag(t); }
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
-		public T[] GetComponentsInParent<T>() { return _gameObject.GetComponentsInParent<T>(); }
 
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { _gameObject.SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			_gameObject.SendMessageUpwards(methodName, value, options);
-		}
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { _gameObject.SendMessageUpwards(methodName, options); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			_gameObject.BroadcastMessage(methodName, parameter, options);
-		}
 
 		/// <summary>Called by the engine when its object becomes active in the hierarchy (built-in components).</summary>
 		internal virtual void EngineEnable() { }
@@ -131,28 +109,22 @@ namespace UnityEngine {
 				if (value) Engine.Enable(this); else Engine.Disable(this);
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && _gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {
 		internal bool _awoken, _started, _onEnableDone;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value) {
-			object r = Messages.Call(this, methodName, value, false);
+		public Coroutine StartCoroutine(string methodName) {
+			object r = Messages.Call(this, methodName, null, false);
 			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName, null); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, null, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine._stopped = true; }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

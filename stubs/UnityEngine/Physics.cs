@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Impulse }
 
 	public struct RaycastHit {
 		public Vector3 point;
@@ -11,7 +11,6 @@ namespace UnityEngine {
 		public float distance;
 		public Collider collider;
 
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 		public Transform transform {
 			get {
 				if (collider == null) return null;
@@ -38,23 +37,14 @@ namespace UnityEngine {
 		public bool isKinematic;
 		public bool useGravity = true;
 		public float mass = 1f;
-		public float drag;
 		public float sleepThreshold = 0.005f;
-
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
 		public void Sleep() { _sleeping = true; }
 		public void WakeUp() { _sleeping = false; }
-		public bool IsSleeping() { return _sleeping; }
 
-		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		/// <summary>An impulse: the force over the mass goes into the velocity.</summary>
 		public void AddForce(Vector3 force, ForceMode mode) {
-			switch (mode) {
-			case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-			case ForceMode.Impulse: velocity += force / mass; break;
-			default: velocity += force; break;
-			}
+			velocity += force / mass;
 		}
 	}
 
@@ -209,9 +199,7 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = ~0;
-		public const int IgnoreRaycastLayer = 1 << 2;
+		const int AllLayers = ~0;
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
@@ -272,47 +260,20 @@ namespace UnityEngine {
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			return Cast(ray.origin, ray.direction, 0f, out hitInfo, maxDistance, layerMask);
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { RaycastHit h; return Raycast(ray, out h, maxDistance, layerMask); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) {
-			return Cast(origin, direction, 0f, out hitInfo, maxDistance, layerMask);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) {
-			return Cast(origin, direction, 0f, out hitInfo, maxDistance, DefaultRaycastLayers);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) {
-			RaycastHit h;
-			return Cast(origin, direction, 0f, out h, maxDistance, layerMask);
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(origin, direction, maxDistance, DefaultRaycastLayers); }
 
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask) {
 			return Cast(ray.origin, ray.direction, radius, out hitInfo, maxDistance, layerMask);
-		}
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) {
-			return SphereCast(ray, radius, out hitInfo, maxDistance, DefaultRaycastLayers);
 		}
 
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) {
 			return Cast(start, end - start, 0f, out hitInfo, (end - start).magnitude, layerMask);
 		}
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Linecast(start, end, out hitInfo, DefaultRaycastLayers); }
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { RaycastHit h; return Linecast(start, end, out h, layerMask); }
-		public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, DefaultRaycastLayers); }
 
-		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) {
-			return Live(layerMask).FindAll(c => c.OverlapsSphere(position, radius)).ToArray();
-		}
-
-		public static bool CheckSphere(Vector3 position, float radius) { return CheckSphere(position, radius, DefaultRaycastLayers); }
-		public static bool CheckSphere(Vector3 position, float radius, int layerMask) {
-			return Live(layerMask).Exists(c => c.OverlapsSphere(position, radius));
+		public static Collider[] OverlapSphere(Vector3 position, float radius) {
+			return Live(AllLayers).FindAll(c => c.OverlapsSphere(position, radius)).ToArray();
 		}
 
 		/// <summary>The capsule is tested as spheres along its axis.</summary>
-		public static bool CheckCapsule(Vector3 start, Vector3 end, float radius) { return CheckCapsule(start, end, radius, DefaultRaycastLayers); }
 		public static bool CheckCapsule(Vector3 start, Vector3 end, float radius, int layerMask) {
 			List<Collider> live = Live(layerMask);
 			float len = (end - start).magnitude;
@@ -435,14 +396,8 @@ namespace UnityEngine {
 	/// <summary>Moves its object straight toward the destination at its speed, while enabled (there is no navmesh).</summary>
 	public class NavMeshAgent : Behaviour {
 		public float speed = 3.5f;
-		public float stoppingDistance;
-		public bool updateRotation = true;
 		Vector3 _destination;
 		bool _hasPath;
-
-		public Vector3 destination { get { return _destination; } set { SetDestination(value); } }
-		public bool hasPath { get { return _hasPath; } }
-		public float remainingDistance { get { return _hasPath ? Vector3.Distance(transform.position, _destination) : 0f; } }
 
 		public bool SetDestination(Vector3 target) {
 			_destination = target;
@@ -454,15 +409,13 @@ namespace UnityEngine {
 			_hasPath = false;
 			return true;
 		}
-		public void ResetPath() { _hasPath = false; }
-
 		internal override void EngineUpdate() {
 			if (!_hasPath) return;
 			Vector3 pos = transform.position, to = _destination - pos;
-			if (to.magnitude <= Math.Max(stoppingDistance, 1e-3f)) { _hasPath = false; return; }
+			if (to.magnitude <= 1e-3f) { _hasPath = false; return; }
 			transform.position = Vector3.MoveTowards(pos, _destination, speed * Time.deltaTime);
 			Vector3 flat = new Vector3(to.x, 0f, to.z);
-			if (updateRotation && flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
+			if (flat.sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(flat);
 		}
 	}
 }

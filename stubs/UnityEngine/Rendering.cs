@@ -10,8 +10,6 @@ namespace UnityEngine {
 
 	public class Texture : Object { }
 
-	public class Texture2D : Texture { }
-
 	public class Material : Object {
 		public Shader shader;
 		public Color color = Color.white;
@@ -32,13 +30,11 @@ namespace UnityEngine {
 		bool _instanced;
 
 		public bool enabled { get { return _enabled; } set { _enabled = value; } }
-		public bool isVisible { get { return _enabled && gameObject.activeInHierarchy; } }
 
 		public Material sharedMaterial {
 			get { return _shared.Length > 0 ? _shared[0] : null; }
 			set { _shared = new Material[] { value }; _instanced = false; }
 		}
-		public Material[] sharedMaterials { get { return (Material[])_shared.Clone(); } set { _shared = (Material[])value.Clone(); _instanced = false; } }
 
 		/// <summary>The renderer's own copy of its materials, made on first use.</summary>
 		public Material material {
@@ -81,17 +77,13 @@ namespace UnityEngine {
 	public class LineRenderer : Renderer {
 		Vector3[] _positions = new Vector3[2];
 
-		public void SetVertexCount(int count) { Array.Resize(ref _positions, count); }
 		public void SetPosition(int index, Vector3 position) {
 			if (index >= _positions.Length) Array.Resize(ref _positions, index + 1);
 			_positions[index] = position;
 		}
-		public Vector3 GetPosition(int index) { return _positions[index]; }
 	}
 
-	public class TrailRenderer : Renderer {
-		public float time = 5f;
-	}
+	public class TrailRenderer : Renderer { }
 
 	public class Mesh : Object {
 		public Vector3[] vertices = new Vector3[0];
@@ -105,7 +97,6 @@ namespace UnityEngine {
 				return b;
 			}
 		}
-		public int vertexCount { get { return vertices.Length; } }
 
 		/// <summary>Joins the meshes, each moved by its matrix, into this one.</summary>
 		public void CombineMeshes(CombineInstance[] combine) {
@@ -147,14 +138,10 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
 	public class TextMesh : Component {
 		public string text = "";
 		public Color color = Color.white;
 		public float characterSize = 1f;
-		public int fontSize;
-		public TextAnchor anchor;
 
 		/// <summary>Monospaced: each character is half a unit wide and a line one unit high, times characterSize and scale.</summary>
 		internal Bounds Bounds() {
@@ -176,10 +163,7 @@ namespace UnityEngine {
 		public bool playOnAwake = true;
 		public float emissionRate = 10f;
 		public bool enableEmission = true;
-		public float startLifetime = 1f;
 
-		public bool isPlaying { get { return _playing && IsAlive(); } }
-		public bool isStopped { get { return !isPlaying; } }
 
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) {
@@ -192,7 +176,6 @@ namespace UnityEngine {
 			_playing = false;
 			if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false);
 		}
-		public void Clear() { }
 
 		public bool IsAlive() { return IsAlive(true); }
 		/// <summary>Alive while playing, for its duration unless it loops.</summary>
@@ -216,8 +199,6 @@ namespace UnityEngine {
 		public float fieldOfView = 60f;
 		public int pixelWidth = 1280;
 		public int pixelHeight = 720;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 
 		public static Camera main {
 			get {
@@ -237,22 +218,16 @@ namespace UnityEngine {
 			float z = Math.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
 			return new Vector3(pixelWidth * 0.5f + f * local.x / z, pixelHeight * 0.5f + f * local.y / z, local.z);
 		}
-		public Vector3 WorldToViewportPoint(Vector3 position) {
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
-		}
 	}
 
 	public class Canvas : Behaviour { }
 
 	public struct UIVertex {
 		public Vector3 position;
-		public Vector3 normal;
 		public Color32 color;
-		public Vector2 uv0;
 
 		public static UIVertex simpleVert {
-			get { return new UIVertex { position = Vector3.zero, normal = Vector3.back, color = new Color32(255, 255, 255, 255) }; }
+			get { return new UIVertex { position = Vector3.zero, color = new Color32(255, 255, 255, 255) }; }
 		}
 	}
 }

@@ -27,17 +27,12 @@ namespace UnityEngine {
 		}
 
 		public static float time { get { return (float)_time; } }
-		public static float timeSinceLevelLoad { get { return (float)_time; } }
 		public static float deltaTime { get { return _deltaTime; } }
-		public static float fixedDeltaTime { get { return FrameLength; } }
-		public static float unscaledDeltaTime { get { return FrameLength; } }
-		public static float unscaledTime { get { return (float)_unscaledTime; } }
-		public static float realtimeSinceStartup { get { return (float)_unscaledTime; } }
 		public static int frameCount { get { return _frameCount; } }
 		public static float timeScale { get { return _timeScale; } set { _timeScale = value; } }
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, Menu }
+	public enum KeyCode { None, Escape }
 
 	/// <summary>The driver sets what happens in the next frame; the getters answer for that frame only.</summary>
 	public static class Input {
@@ -79,7 +74,7 @@ namespace UnityEngine {
 		public static Vector3 mousePosition { get { return _mousePosition; } set { _mousePosition = value; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android, IPhonePlayer }
+	public enum RuntimePlatform { Android }
 
 	public static class Application {
 		/// <summary>Set by Quit; the player ends when it sees it.</summary>
@@ -90,10 +85,7 @@ namespace UnityEngine {
 		internal static void Reset() { quitRequested = false; }
 
 		public static void Quit() { quitRequested = true; }
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static int loadedLevel { get { return Engine.sceneIndex; } }
-		public static string loadedLevelName { get { return Engine.sceneName; } }
 		/// <summary>Reloads a scene the driver has, at the end of the frame.</summary>
 		public static void LoadLevel(int index) { Engine.LoadLevel(index); }
 		public static void LoadLevel(string name) { Engine.LoadLevel(name); }
@@ -101,29 +93,15 @@ namespace UnityEngine {
 
 	public static class Debug {
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-		public static void LogError(object message) { Console.Error.WriteLine(message); }
-		public static void LogException(Exception e) { Console.Error.WriteLine(e); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	/// <summary>Kept in memory for the run; the player sets them from --pref.</summary>
 	public static class PlayerPrefs {
-		static readonly Dictionary<string, object> _prefs = new Dictionary<string, object>();
+		static readonly Dictionary<string, int> _prefs = new Dictionary<string, int>();
 
-		public static int GetInt(string key, int defaultValue = 0) { object v; return _prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+		public static int GetInt(string key, int defaultValue = 0) { int v; return _prefs.TryGetValue(key, out v) ? v : defaultValue; }
 		public static void SetInt(string key, int value) { _prefs[key] = value; }
-		public static float GetFloat(string key, float defaultValue = 0f) { object v; return _prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static void SetFloat(string key, float value) { _prefs[key] = value; }
-		public static string GetString(string key, string defaultValue = "") { object v; return _prefs.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static void SetString(string key, string value) { _prefs[key] = value; }
-		public static bool HasKey(string key) { return _prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { _prefs.Remove(key); }
 		public static void DeleteAll() { _prefs.Clear(); }
-		public static void Save() { }
 	}
 
 	public static class Resources {
@@ -142,11 +120,6 @@ namespace UnityEngine {
 	public struct LayerMask {
 		static readonly string[] _names = new string[32];
 
-		public int value;
-
-		public static implicit operator int(LayerMask mask) { return mask.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-
 		internal static void Reset() {
 			Array.Clear(_names, 0, 32);
 			_names[0] = "Default";
@@ -159,24 +132,12 @@ namespace UnityEngine {
 		public static void Define(int layer, string layerName) { _names[layer] = layerName; }
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(_names, layerName); }
-		public static string LayerToName(int layer) { return _names[layer] ?? ""; }
-		public static int GetMask(params string[] layerNames) {
-			int m = 0;
-			foreach (string n in layerNames) {
-				int l = NameToLayer(n);
-				if (l >= 0) m |= 1 << l;
-			}
-			return m;
-		}
 	}
 
 	public class AudioClip : Object {
 		internal Func<int, float> _sample;
 		public int samples;
 		public int frequency;
-		public int channels = 1;
-
-		public float length { get { return frequency > 0 ? (float)samples / frequency : 0f; } }
 
 		public bool GetData(float[] data, int offsetSamples) {
 			for (int i = 0; i < data.Length; i++) {
@@ -209,7 +170,6 @@ namespace UnityEngine {
 			return clip;
 		}
 		public static void End(string deviceName) { _clip = null; }
-		public static bool IsRecording(string deviceName) { return _clip != null; }
 		public static int GetPosition(string deviceName) {
 			if (_clip == null) return 0;
 			return (int)((long)((Time._unscaledTime - _start) * _clip.frequency) % _clip.samples);
@@ -232,27 +192,9 @@ namespace UnityEngine {
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute { }
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HeaderAttribute : Attribute {
-		public HeaderAttribute(string header) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class TooltipAttribute : Attribute {
-		public TooltipAttribute(string tooltip) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class RangeAttribute : Attribute {
-		public RangeAttribute(float min, float max) { }
-	}
 }

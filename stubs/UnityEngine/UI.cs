@@ -11,8 +11,6 @@ namespace UnityEngine.Events {
 		readonly List<UnityAction> _listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call) { _listeners.Add(call); }
-		public void RemoveListener(UnityAction call) { _listeners.Remove(call); }
-		public void RemoveAllListeners() { _listeners.Clear(); }
 		public void Invoke() {
 			foreach (UnityAction a in _listeners.ToArray()) a();
 		}
@@ -59,23 +57,20 @@ namespace UnityEngine.UI {
 
 	public class Text : Graphic {
 		public string text = "";
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic { }
 
 	/// <summary>Takes submit (a click) and pointer enter and exit (hover).</summary>
-	public class Button : UIBehaviour, IPointerEnterHandler, IPointerExitHandler, ISubmitHandler, IPointerClickHandler {
+	public class Button : UIBehaviour, IPointerEnterHandler, IPointerExitHandler, ISubmitHandler {
 		public class ButtonClickedEvent : UnityEvent { }
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-		public bool interactable = true;
 
 		public bool isHovered { get; private set; }
 
 		public virtual void OnPointerEnter(PointerEventData eventData) { isHovered = true; }
 		public virtual void OnPointerExit(PointerEventData eventData) { isHovered = false; }
-		public virtual void OnSubmit(BaseEventData eventData) { if (interactable) onClick.Invoke(); }
-		public virtual void OnPointerClick(PointerEventData eventData) { if (interactable) onClick.Invoke(); }
+		public virtual void OnSubmit(BaseEventData eventData) { onClick.Invoke(); }
 	}
 }

@@ -15,7 +15,6 @@ namespace UnityEngine {
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
 		public float this[int i] {
 			get { return i == 0 ? x : (i == 1 ? y : z); }
@@ -49,10 +48,6 @@ namespace UnityEngine {
 			float d = Mathf.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
 			if (d < 1e-15f) return 0f;
 			return (float)(Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1f, 1f)) * Mathf.Rad2Deg);
-		}
-		public static Vector3 Project(Vector3 v, Vector3 onNormal) {
-			float s = Dot(onNormal, onNormal);
-			return s < 1e-15f ? zero : onNormal * (Dot(v, onNormal) / s);
 		}
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
@@ -158,23 +153,16 @@ namespace UnityEngine {
 
 		public Vector3 origin { get { return _origin; } set { _origin = value; } }
 		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return _origin + _direction * distance; }
 	}
 
 	public struct Plane {
 		Vector3 _normal;
 		float _distance;
 
-		public Plane(Vector3 inNormal, Vector3 inPoint) { _normal = inNormal.normalized; _distance = -Vector3.Dot(_normal, inPoint); }
-
-		public Vector3 normal { get { return _normal; } }
-		public float distance { get { return _distance; } }
-
 		public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) {
 			_normal = inNormal.normalized;
 			_distance = -Vector3.Dot(_normal, inPoint);
 		}
 		public bool GetSide(Vector3 point) { return Vector3.Dot(_normal, point) + _distance > 0f; }
-		public float GetDistanceToPoint(Vector3 point) { return Vector3.Dot(_normal, point) + _distance; }
 	}
 }
