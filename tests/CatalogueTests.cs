@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -33,8 +35,13 @@ public class CatalogueTests {
 	}
 
 	[Fact]
-	public void ItemDatabaseResourceReplacesTheBuiltInEntries() {
+	public void ItemDatabaseResourceReplacesTheBuiltInEntriesUnlessItIsMissing() {
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "itemdatabase.json");
 		try {
+			File.Move(file, file + ".away");
+			InventoryDatabase.SetupInventoryFromDatabase();
+			Assert.NotNull(InventoryDatabase.GetInventoryObjectByPrefabName("Battery_L1"));
+			File.Move(file + ".away", file);
 			InventoryDatabase.SetupInventoryFromDatabase();
 			Assert.Null(InventoryDatabase.GetInventoryObjectByPrefabName("Battery_L1"));
 			InventoryObject laser = InventoryDatabase.GetInventoryObjectById(3);
@@ -42,6 +49,7 @@ public class CatalogueTests {
 			Assert.Equal(400, laser.cost);
 			Assert.Same(laser, InventoryDatabase.GetNextLevelObject(InventoryDatabase.GetInventoryObjectByPrefabName("Laser_1")));
 		} finally {
+			if (File.Exists(file + ".away")) File.Move(file + ".away", file);
 			BuiltIn();
 		}
 	}

@@ -111,7 +111,7 @@ namespace UnityEngine {
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;
 			foreach (string f in Directory.GetFiles(dir, Path.GetFileName(path) + ".*")) {
-				return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(f) } as T;
+				if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)) return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(f) } as T;
 			}
 			return null;
 		}
