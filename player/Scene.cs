@@ -207,15 +207,8 @@ public static class Scene {
 
 	static void Battery(GameObject side, string name, float x) {
 		GameObject b = Obj(name, side, x, 0f, 0f);
-		b.layer = Layer("Structure");
-		b.tag = "Active";
-		BatteryStructure battery = b.AddComponent<BatteryStructure>();
-		battery.charge = 100f;
-		b.AddComponent<StructureItem>();
-		Box(b, new Vector3(6f, 6f, 6f), new Vector3(0f, 3f, 0f), false);
-		b.AddComponent<StructureCollider>().ps = battery;
+		Building<BatteryStructure>(b).charge = 100f;
 		Paint(b, Color.yellow);
-		battery.highlightParticles = Particles(b, "Highlight", false);
 		GameObject drainer = Obj("Drainer", b);
 		drainer.layer = Layer("Grabber");
 		Box(drainer, new Vector3(14f, 6f, 14f), new Vector3(0f, 3f, 0f), true);
@@ -525,13 +518,21 @@ public static class Scene {
 		return go;
 	}
 
-	static GameObject Structure<T>(string name) where T : PlayerStructure {
-		GameObject go = Prefab(name, Layer("Structure"), "Active");
+	/// <summary>A building: its structure, a solid box (layer Structure, tag Active), a repair cost and a highlight.</summary>
+	static T Building<T>(GameObject go) where T : PlayerStructure {
+		go.layer = Layer("Structure");
+		go.tag = "Active";
 		T structure = go.AddComponent<T>();
-		Box(go, new Vector3(6f, 6f, 6f), new Vector3(0f, 3f, 0f), false);
 		go.AddComponent<StructureItem>();
+		Box(go, new Vector3(6f, 6f, 6f), new Vector3(0f, 3f, 0f), false);
 		go.AddComponent<StructureCollider>().ps = structure;
 		structure.highlightParticles = Particles(go, "Highlight", false);
+		return structure;
+	}
+
+	static GameObject Structure<T>(string name) where T : PlayerStructure {
+		GameObject go = Prefab(name, 0, "Untagged");
+		Building<T>(go);
 		return go;
 	}
 

@@ -7,10 +7,7 @@ public class BaseTests {
 	static Player ToBuild() {
 		Player p = Play.Start();
 		Object.FindObjectOfType<GameManager>().testBuild = true;
-		p.Tap();
-		p.Wait(20.5f);
-		p.Tap();
-		p.Wait(3.5f);
+		Play.Enter(p);
 		Assert.Equal(GameManager.GamePhase.Build, GameManager.phase);
 		return p;
 	}

@@ -48,9 +48,7 @@ public class BattleTests {
 	public void AGroundColumnIsSpacedByTheUnitsDepth() {
 		Player p = Play.Start();
 		EnemyManager.SetLevel(1);
-		p.Tap();
-		p.Wait(20.5f);
-		p.Tap();
+		Play.Enter(p);
 		Assert.True(Play.Until(() => Spawned("Tank").Count > 0, 10f));
 		Vector3 tank = Spawned("Tank")[0].transform.position, tanker = Spawned("Tanker_Sucker")[0].transform.position;
 		Assert.Equal(6f + 10f, tanker.z - tank.z, 0);

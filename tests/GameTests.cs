@@ -99,10 +99,7 @@ public class GameTests {
 
 		Player p = Play.Start();
 		Object.FindObjectOfType<GameManager>().lowHealth = true;
-		p.Tap();
-		p.Wait(20.5f);
-		p.Tap();
-		p.Wait(3.5f);
+		Play.Enter(p);
 		Assert.Equal(1, PlayerManager.curHP);
 		GameManager.RestartGame();
 		p.Wait(1f);
@@ -110,10 +107,7 @@ public class GameTests {
 		Assert.Equal("CALDERA", Play.Screen("ConsoleTitle"));
 
 		Object.FindObjectOfType<GameManager>().testBuild = true;
-		p.Tap();
-		p.Wait(20.5f);
-		p.Tap();
-		p.Wait(3.5f);
+		Play.Enter(p);
 		Assert.Equal(GameManager.GamePhase.Build, GameManager.phase);
 		Assert.Equal(5000, PlayerManager.money);
 		Assert.True(GameObject.Find("Battery_L1").GetComponent<PlayerStructure>().Selectable());

@@ -19,12 +19,16 @@ static class Play {
 	/// <summary>From the title through the ride and the help dialog into the battle.</summary>
 	public static Player ToBattle(params object[] prefs) {
 		Player p = Start(prefs);
+		Enter(p);
+		return p;
+	}
+
+	/// <summary>Taps the title, rides up, taps the help away and waits the 3 s before the game starts.</summary>
+	public static void Enter(Player p) {
 		p.Tap();
-		p.Wait(18f);
-		p.Wait(2.5f);
+		p.Wait(20.5f);
 		p.Tap();
 		p.Wait(3.5f);
-		return p;
 	}
 
 	/// <summary>Runs frames until the condition holds (true) or the time is up (false).</summary>

@@ -12,7 +12,7 @@ namespace Holoville.HOTween {
 		internal string onCompleteMethod;
 		internal object onCompleteParm;
 
-		// The end value is a float, Vector3 or Color, or a path plug for "position".
+		// The end value is a Vector3 or a Color, or a path plug for "position".
 		public TweenParms Prop(string propName, object endValue) {
 			propNames.Add(propName);
 			propValues.Add(endValue);

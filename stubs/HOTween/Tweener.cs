@@ -62,9 +62,6 @@ namespace Holoville.HOTween {
 						((Transform)_target).rotation = Quaternion.LookRotation(backward ? -direction : direction);
 					}
 				}
-				else if (end is float) {
-					SetValue(name, Mathf.Lerp((float)_starts[i], (float)end, t));
-				}
 				else if (end is Vector3) {
 					SetValue(name, Vector3.Lerp((Vector3)_starts[i], (Vector3)end, t));
 				}

@@ -7,7 +7,7 @@ using System.Reflection;
 namespace UnityEngine {
 	static class Cloner {
 		static readonly Assembly _engine = typeof(Object).Assembly;
-		static readonly string[] _engineOwn = { "_gameObject", "_order", "_destroyed", "_awoken", "_started", "_onEnableDone", "_parent", "_children", "_instanced" };
+		static readonly string[] _engineOwn = { "_gameObject", "_destroyed", "_awoken", "_started", "_onEnableDone", "_parent", "_children", "_instanced" };
 
 		public static Object Clone(Object original) {
 			if (!(original is GameObject) && !(original is Component)) {

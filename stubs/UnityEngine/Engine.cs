@@ -18,7 +18,6 @@ namespace UnityEngine {
 		internal string _name;
 		internal bool _stopped, _done;
 		internal double _resumeAt;
-		internal Coroutine _waitFor;
 		internal int _frame;
 	}
 
@@ -38,7 +37,6 @@ namespace UnityEngine {
 		static readonly List<InvokeEntry> _invokes = new List<InvokeEntry>();
 		static readonly List<string> _sceneNames = new List<string>();
 		static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
-		static int _order;
 		static bool _building;
 		static string _pendingLevel;
 
@@ -163,7 +161,6 @@ namespace UnityEngine {
 		}
 
 		internal static void Register(GameObject go) {
-			go._order = _order++;
 			_objects.Add(go);
 		}
 		internal static void Unregister(List<GameObject> tree) {
@@ -171,7 +168,6 @@ namespace UnityEngine {
 			_componentList.RemoveAll(c => c._destroyed);
 		}
 		internal static void RegisterComponent(Component c) {
-			c._order = _order++;
 			_componentList.Add(c);
 		}
 		internal static IEnumerable<GameObject> SceneObjects() {
@@ -223,10 +219,7 @@ namespace UnityEngine {
 				c.EngineDisable();
 				return;
 			}
-			if (mb._onEnableDone) {
-				mb._onEnableDone = false;
-				Call(mb, "OnDisable");
-			}
+			Disable(mb);
 			StopCoroutines(mb, null);
 			if (destroying) {
 				CancelInvoke(mb, null);
@@ -278,7 +271,6 @@ namespace UnityEngine {
 
 		static void Advance(Coroutine co) {
 			co._frame = Time.frameCount;
-			co._waitFor = null;
 			co._resumeAt = 0;
 			bool more;
 			try {
@@ -290,14 +282,12 @@ namespace UnityEngine {
 			if (!more) { co._done = true; return; }
 			object y = co._routine.Current;
 			if (y is WaitForSeconds) co._resumeAt = Time._time + ((WaitForSeconds)y)._seconds;
-			else if (y is Coroutine) co._waitFor = (Coroutine)y;
 		}
 
 		static void RunCoroutines() {
 			foreach (Coroutine co in _coroutines.ToArray()) {
 				if (co._done || co._stopped || co._frame == Time.frameCount) continue;
 				if (co._resumeAt > 0 && Time._time + Eps < co._resumeAt) continue;
-				if (co._waitFor != null && !co._waitFor._done && !co._waitFor._stopped) continue;
 				Advance(co);
 			}
 			_coroutines.RemoveAll(c => c._done || c._stopped);

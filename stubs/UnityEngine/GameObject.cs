@@ -7,7 +7,6 @@ namespace UnityEngine {
 		internal readonly List<Component> _components = new List<Component>();
 		internal bool _template;	// a prefab template: outside the scene, never awoken, only copied
 		internal bool _keepOnLoad;
-		internal int _order;
 		bool _activeSelf = true;
 		Transform _transform;
 

@@ -71,7 +71,6 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		internal GameObject _gameObject;
-		internal int _order;
 
 		public GameObject gameObject { get { return _gameObject; } }
 		public Transform transform { get { return _gameObject.transform; } }
