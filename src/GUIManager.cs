@@ -385,7 +385,7 @@ public class GUIManager : MonoBehaviour
 
 	/// <summary>
 	/// The console always receives the tap. After that, only the first of these acts: open hover
-	/// modal, hovered button, hovered object.
+	/// modal, hovered button, hovered object (in the build phase).
 	/// </summary>
 	public static void Select()
 	{
@@ -400,7 +400,7 @@ public class GUIManager : MonoBehaviour
 			// Clearing after the click stops a later tap from clicking the same button again.
 			ResetHoverstates();
 		}
-		else if (_hoverObject != null)
+		else if (_hoverObject != null && GameManager.phase == GameManager.GamePhase.Build)
 		{
 			_hoverObject.Select();
 		}

@@ -3,7 +3,7 @@ using PathologicalGames;
 
 /// <summary>
 /// A building of the base. A tap on it opens the repair dialog while it is damaged, otherwise the
-/// upgrade dialog.
+/// upgrade dialog when it has a next level.
 /// </summary>
 public class PlayerStructure : HoverableObject
 {
@@ -91,7 +91,7 @@ public class PlayerStructure : HoverableObject
 		{
 			GUIManager.ShowRepair(this);
 		}
-		else
+		else if (Selectable())
 		{
 			GUIManager.ShowUpgrade(this);
 		}

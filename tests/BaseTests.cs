@@ -83,6 +83,11 @@ public class BaseTests {
 		PlayerStructure built = lot.GetComponent<EmptyStructure>().occupyingStructure;
 		Assert.Equal(lot.transform.position, built.transform.position);
 		Assert.Equal(5000 - InventoryDatabase.InventoryObjectForStructure(built).cost, PlayerManager.money);
+
+		p.Look("Lot_3");
+		Assert.True(Play.Until(() => GameManager.phase == GameManager.GamePhase.Battle, 40f));
+		p.Tap();
+		Assert.Null(Play.Screen("BuildStructure"));
 	}
 
 	[Fact]
@@ -130,6 +135,14 @@ public class BaseTests {
 		Confirm(p, "left");
 		Assert.Equal(30, PlayerManager.money);
 		Assert.False(battery.Selectable());
+		p.Tap();
+		Assert.Empty(Engine.errors);
+		Assert.Null(Play.Screen("UpgradeBody"));
+		GameObject.Find("Battery_R2").GetComponent<PlayerStructure>().ApplyDamage(5f);
+		p.Look("Battery_R2");
+		PlayerManager.SetMoney(80);
+		p.Tap();
+		Assert.Equal("Repair for $ 50", Play.Screen("RepairBody"));
 	}
 
 	[Fact]
@@ -145,7 +158,7 @@ public class BaseTests {
 		Assert.Equal(0, PoolManager.Pools["Enemies"].Count);
 		p.Tap();
 		Assert.Equal(GameManager.GameMode.Title, GameManager.mode);
-		Assert.Equal("CALDERA", Play.Screen("ConsoleTitle"));
+		Assert.Equal("Welcome Commander.  Tap to activate defense tower.", Play.Screen("ConsoleBody"));
 		foreach (PlayerStructure ps in Object.FindObjectsOfType<PlayerStructure>()) Assert.True(ps.isAlive);
 		Assert.True(lot.Selectable());
 	}

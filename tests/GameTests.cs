@@ -104,7 +104,7 @@ public class GameTests {
 		GameManager.RestartGame();
 		p.Wait(1f);
 		Assert.Equal(GameManager.GameMode.Title, GameManager.mode);
-		Assert.Equal("CALDERA", Play.Screen("ConsoleTitle"));
+		Assert.Equal("Welcome Commander.  Tap to activate defense tower.", Play.Screen("ConsoleBody"));
 
 		Object.FindObjectOfType<GameManager>().testBuild = true;
 		Play.Enter(p);
