@@ -22,6 +22,8 @@ public static class Scene {
 		for (int i = 0; i < _layers.Length; i++) LayerMask.Define(8 + i, _layers[i]);
 		Physics.IgnoreLayerCollision(Layer("Missile"), Layer("EnergyShield"));
 		Physics.IgnoreLayerCollision(Layer("Missile"), Layer("Missile"));
+		Physics.IgnoreLayerCollision(Layer("EnemyMissile"), Layer("EnemyMissile"));
+		Physics.IgnoreLayerCollision(Layer("VolumeExplosion"), Layer("Grabber"));
 
 		GameObject input = Obj("Input");
 		input.AddComponent<CardboardInputManager>();
@@ -381,7 +383,9 @@ public static class Scene {
 		impact.AddComponent<AutoDespawn>();
 		Pool(pools, "FX", impact);
 		GameObject guided = Shot<HomingMissile>("GuidedMissile", 0.5f, "Untagged");
-		guided.GetComponent<HomingMissile>().damage = 10;
+		HomingMissile homing = guided.GetComponent<HomingMissile>();
+		homing.damage = 10;
+		homing.lifetime = 15f;
 		Pool(pools, "Missiles", Shot<BulletController>("Bullet", 0.25f, "PlayerBullet"), Shot<RocketController>("PlayerMissile", 0.5f, "Untagged"), guided);
 		Pool(pools, "Structures", Tower<GunStructure>("Gun_1", 0), Tower<GunStructure>("Gun_2", 1), Tower<LaserStructure>("Laser_1", 0),
 			Tower<LaserStructure>("Laser_2", 1), Refinery("Refinery_1", 0.5f), Refinery("Refinery_2", 1f), Power("Power_1", 2), Power("Power_2", 4));
@@ -561,8 +565,13 @@ public static class Scene {
 		go.AddComponent<ColorChanger>().meshRenderers = new MeshRenderer[] { Paint(go, laser ? Color.blue : Color.green) };
 		GameObject range = Obj("Range", go);
 		range.layer = Layer("Grabber");
-		Sphere(range, laser ? 120f : 80f, true);
-		if (laser) range.AddComponent<LaserAirEnemyCheck>(); else range.AddComponent<GroundEnemyCheck>();
+		if (laser) {
+			Sphere(range, 120f, true);
+			range.AddComponent<LaserAirEnemyCheck>();
+		} else {
+			Box(range, new Vector3(160f, 3f, 160f), new Vector3(0f, 1.5f, 0f), true);
+			range.AddComponent<GroundEnemyCheck>();
+		}
 		return go;
 	}
 

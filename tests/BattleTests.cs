@@ -65,8 +65,8 @@ public class BattleTests {
 		float bombed = BaseManager.damageSustained;
 
 		PlayerStructure battery = GameObject.Find("Battery_F1").GetComponent<PlayerStructure>();
-		battery.ApplyDamage(45f);
-		EnemyManager.LaunchMissile(EnemyManager.MissileType.Normal, AttackWave.AttackSide.Front, new AttackPositions { targetPos = battery.transform.position });
+		battery.ApplyDamage(20f);
+		for (int i = 0; i < 2; i++) EnemyManager.LaunchMissile(EnemyManager.MissileType.Normal, AttackWave.AttackSide.Front, new AttackPositions { targetPos = battery.transform.position });
 		p.Wait(9.5f);
 		Assert.True(battery.isAlive);
 		Assert.True(Play.Until(() => !battery.isAlive, 2f));
@@ -125,7 +125,7 @@ public class BattleTests {
 		p.Shout();
 		Assert.Equal(PlayerManager.WeaponType.Missile, PlayerManager.curWeapon);
 		Assert.Equal("MISSILE", Play.Screen("Weapon"));
-		GameObject[] drones = { Hover("Fighter", new Vector3(-30f, 40f, 90f)), Hover("Fighter", new Vector3(30f, 40f, 90f)), Hover("Fighter", new Vector3(15f, 31.5f, 10f)) };
+		GameObject[] drones = { Hover("Fighter", new Vector3(-30f, 40f, 90f)), Hover("Fighter", new Vector3(-150f, 50f, 260f)), Hover("Fighter", new Vector3(15f, 31.5f, 10f)) };
 		foreach (GameObject d in drones) {
 			p.Look(d.name);
 			p.Wait(0.2f);
@@ -134,7 +134,7 @@ public class BattleTests {
 		Assert.Equal("LOCK ON", Play.Screen("LockOn"));
 		p.Tap();
 		Assert.Equal(2, PlayerManager.GetAmmoCount());
-		p.Wait(5f);
+		p.Wait(11f);
 		Assert.Equal(2, StatTracker.droneKills);
 		Assert.False(drones[2].GetComponent<FlyingEnemyObjectController>().dying);
 	}
@@ -151,7 +151,8 @@ public class BattleTests {
 		Transform gun = Build("Gun_1", "Lot_4"), laser = Build("Laser_1", "Lot_3");
 		EnemyManager.StartGroundEnemy(GameObject.Find("SpawnPoint_1").transform, AttackWave.AttackType.Tank, Vector3.zero);
 		EnemyItem tank = Spawned("Tank")[0].GetComponent<EnemyItem>();
-		EnemyItem drone = Hover("Drone_Shoot", new Vector3(-10f, 45f, 160f)).GetComponent<EnemyItem>();
+		EnemyItem drone = Hover("Drone_Shoot", new Vector3(-10f, 45f, 215f)).GetComponent<EnemyItem>();
+		EnemyItem bomber = Hover("Bomber", new Vector3(10f, 45f, 115f)).GetComponent<EnemyItem>();
 		GunTowerController gunner = gun.GetComponent<GunTowerController>();
 		Assert.True(Play.Until(() => gunner.currentTarget == tank.gameObject, 20f));
 		float hp = tank.curHP;
@@ -162,6 +163,7 @@ public class BattleTests {
 		p.Wait(2f);
 		Assert.True(gunner.canShoot);
 		Assert.True(drone.curHP < drone.HP);
+		Assert.Equal(bomber.HP, bomber.curHP);
 	}
 
 	[Fact]
