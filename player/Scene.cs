@@ -65,6 +65,15 @@ public static class Scene {
 		GameObject ground = Obj("Ground", null, 0f, -0.5f, 0f);
 		ground.layer = Layer("Background");
 		Box(ground, new Vector3(600f, 1f, 600f), Vector3.zero, false);
+		GameObject backdrop = Obj("Backdrop");
+		string[] walls = { "Sky", "NorthWall", "SouthWall", "EastWall", "WestWall" };
+		Vector3[] wallAt = { new Vector3(0f, 500f, 0f), new Vector3(0f, 240f, 500f), new Vector3(0f, 240f, -500f), new Vector3(500f, 240f, 0f), new Vector3(-500f, 240f, 0f) };
+		Vector3[] wallSize = { new Vector3(1010f, 10f, 1010f), new Vector3(1010f, 520f, 10f), new Vector3(1010f, 520f, 10f), new Vector3(10f, 520f, 1010f), new Vector3(10f, 520f, 1010f) };
+		for (int i = 0; i < walls.Length; i++) {
+			GameObject wall = Obj(walls[i], backdrop, wallAt[i].x, wallAt[i].y, wallAt[i].z);
+			wall.layer = Layer("Background");
+			Box(wall, wallSize[i], Vector3.zero, false);
+		}
 		enemies.topWall = Obj("TopWall", null, 0f, 150f, 0f);
 
 		BuildBase();
@@ -139,14 +148,17 @@ public static class Scene {
 		Obj("InputClear").AddComponent<InputClear>();
 	}
 
+	/// <summary>Level 2's shooter drones take the whole shield of a player who neither shoots them nor builds.</summary>
 	static AttackSequence[] Levels() {
+		var swarm = new List<AttackWave> { Column(AttackWave.AttackType.Tank, AttackWave.AttackType.EnergyTank), Wave(AttackWave.AttackType.Drone) };
+		for (int i = 0; i < 12; i++) swarm.Add(Wave(AttackWave.AttackType.ShooterDrone, 2f));
+		swarm.AddRange(new[] { Wave(AttackWave.AttackType.Bomber), Wave(AttackWave.AttackType.Fighter), Wave(AttackWave.AttackType.ICBM, 6f, 3, AttackWave.AttackSide.Populated) });
 		return new AttackSequence[] {
-			Sequence(Wave(AttackWave.AttackType.ICBM, 2, AttackWave.AttackSide.Front, true), Wave(AttackWave.AttackType.ShooterDrone),
+			Sequence(Wave(AttackWave.AttackType.ICBM, 6f, 2, AttackWave.AttackSide.Front, true), Wave(AttackWave.AttackType.ShooterDrone),
 				Wave(AttackWave.AttackType.SuckerDrone), Wave(AttackWave.AttackType.Drone)),
-			Sequence(Column(AttackWave.AttackType.Tank, AttackWave.AttackType.EnergyTank), Wave(AttackWave.AttackType.Bomber),
-				Wave(AttackWave.AttackType.Fighter), Wave(AttackWave.AttackType.ICBM, 3, AttackWave.AttackSide.Populated)),
-			Sequence(Wave(AttackWave.AttackType.ICBM, 2, AttackWave.AttackSide.Left), Wave(AttackWave.AttackType.ICBM, 2, AttackWave.AttackSide.Right),
-				Wave(AttackWave.AttackType.Boss)),
+			Sequence(swarm.ToArray()),
+			Sequence(Wave(AttackWave.AttackType.ICBM, 2f, 2, AttackWave.AttackSide.Left), Wave(AttackWave.AttackType.Drone, 2f), Wave(AttackWave.AttackType.ShooterDrone, 2f),
+				Wave(AttackWave.AttackType.ICBM, 6f, 2, AttackWave.AttackSide.Right), Wave(AttackWave.AttackType.Boss)),
 		};
 	}
 
@@ -154,8 +166,9 @@ public static class Scene {
 		return new AttackSequence { startDelay = 3f, waves = waves };
 	}
 
-	static AttackWave Wave(AttackWave.AttackType type, int count = 1, AttackWave.AttackSide side = AttackWave.AttackSide.Front, bool oneTarget = false) {
-		return new AttackWave { attackType = type, numAttacks = count, side = side, pickOneTarget = oneTarget, attackLength = 6f };
+	/// <summary>A wave; length is the gap before the next one.</summary>
+	static AttackWave Wave(AttackWave.AttackType type, float length = 6f, int count = 1, AttackWave.AttackSide side = AttackWave.AttackSide.Front, bool oneTarget = false) {
+		return new AttackWave { attackType = type, numAttacks = count, side = side, pickOneTarget = oneTarget, attackLength = length };
 	}
 
 	static AttackWave Column(params AttackWave.AttackType[] units) {

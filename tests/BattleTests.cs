@@ -84,15 +84,15 @@ public class BattleTests {
 
 	[Fact]
 	public void ShotsAtTheShieldTakeItsHPAndFlashRedUntilTheGameIsOver() {
-		Player p = Play.ToBattle();
+		Player p = Play.Start();
+		EnemyManager.SetLevel(1);
+		Play.Enter(p);
 		Renderer fader = GameObject.Find("Fader").GetComponent<Renderer>();
-		EnemyManager.StartGroundEnemy(GameObject.Find("SpawnPoint_1").transform, AttackWave.AttackType.Tank, Vector3.zero);
 		Assert.True(Play.Until(() => Spawned("TankPlasmaBall").Count > 0, 20f));
 		Assert.True(Play.Until(() => PlayerManager.curHP < 10, 40f));
 		Assert.Equal(9, PlayerManager.curHP);
 		Assert.True(fader.material.color.r == 1f && fader.material.color.g == 0f && fader.material.color.a > 0.9f);
-		PlayerManager.SetLowHealth();
-		Assert.True(Play.Until(() => PlayerManager.curHP == 0, 20f));
+		Assert.True(Play.Until(() => PlayerManager.curHP == 0, 60f));
 		p.Wait(1.5f);
 		Assert.Equal(GameManager.GameMode.GameOver, GameManager.mode);
 		Assert.Equal("GAME OVER", Play.Screen("ConsoleTitle"));
@@ -117,6 +117,17 @@ public class BattleTests {
 		Assert.Equal(1, StatTracker.droneKills);
 		Assert.True(drone.GetComponent<FlyingEnemyObjectController>().dying);
 		Assert.True(Play.Until(() => !drone.activeSelf, 5f));
+
+		EnemyManager.StartAirEnemy(GameObject.Find("ShooterPath_1").GetComponent<SWS.PathManager>(), new AttackWave { attackType = AttackWave.AttackType.ShooterDrone });
+		GameObject flyer = Spawned("Drone_Shoot")[0];
+		SWS.splineMoveMessagesD path = flyer.GetComponent<SWS.splineMoveMessagesD>();
+		p.Wait(4f);
+		for (int i = 0; i < 12 && !flyer.GetComponent<FlyingEnemyObjectController>().dying; i++) {
+			p.Look(flyer.transform.position + path.GetWaypointVelocity() * 2f);
+			p.Wait(0.5f);
+			p.Tap();
+		}
+		Assert.True(flyer.GetComponent<FlyingEnemyObjectController>().dying);
 	}
 
 	[Fact]
@@ -147,12 +158,13 @@ public class BattleTests {
 
 	[Fact]
 	public void TowersShootTheirKindOfEnemyInBurstsAndCoolDownBlack() {
-		Player p = Play.ToBattle();
+		Player p = Play.Start();
+		EnemyManager.SetLevel(1);
+		Play.Enter(p);
 		Transform gun = Build("Gun_1", "Lot_4"), laser = Build("Laser_1", "Lot_3");
-		EnemyManager.StartGroundEnemy(GameObject.Find("SpawnPoint_1").transform, AttackWave.AttackType.Tank, Vector3.zero);
-		EnemyItem tank = Spawned("Tank")[0].GetComponent<EnemyItem>();
-		EnemyItem drone = Hover("Drone_Shoot", new Vector3(-10f, 45f, 215f)).GetComponent<EnemyItem>();
 		EnemyItem bomber = Hover("Bomber", new Vector3(10f, 45f, 115f)).GetComponent<EnemyItem>();
+		Assert.True(Play.Until(() => Spawned("Tank").Count > 0, 5f));
+		EnemyItem tank = Spawned("Tank")[0].GetComponent<EnemyItem>();
 		GunTowerController gunner = gun.GetComponent<GunTowerController>();
 		Assert.True(Play.Until(() => gunner.currentTarget == tank.gameObject, 20f));
 		float hp = tank.curHP;
@@ -162,8 +174,11 @@ public class BattleTests {
 		Assert.Equal(Color.black, gun.GetComponent<MeshRenderer>().materials[0].color);
 		p.Wait(2f);
 		Assert.True(gunner.canShoot);
-		Assert.True(drone.curHP < drone.HP);
 		Assert.Equal(bomber.HP, bomber.curHP);
+		LaserTowerController lasers = laser.GetComponent<LaserTowerController>();
+		Assert.True(Play.Until(() => lasers.currentTarget != null && lasers.currentTarget.name.StartsWith("Drone_Shoot("), 30f));
+		EnemyItem drone = lasers.currentTarget.GetComponent<EnemyItem>();
+		Assert.True(Play.Until(() => drone.curHP < drone.HP, 3f));
 	}
 
 	[Fact]
