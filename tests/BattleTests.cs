@@ -46,9 +46,7 @@ public class BattleTests {
 
 	[Fact]
 	public void AGroundColumnIsSpacedByTheUnitsDepth() {
-		Player p = Play.Start();
-		EnemyManager.SetLevel(1);
-		Play.Enter(p);
+		Player p = Play.ToLevel(1);
 		Assert.True(Play.Until(() => Spawned("Tank").Count > 0, 10f));
 		Vector3 tank = Spawned("Tank")[0].transform.position, tanker = Spawned("Tanker_Sucker")[0].transform.position;
 		Assert.Equal(6f + 10f, tanker.z - tank.z, 0);
@@ -84,9 +82,7 @@ public class BattleTests {
 
 	[Fact]
 	public void ShotsAtTheShieldTakeItsHPAndFlashRedUntilTheGameIsOver() {
-		Player p = Play.Start();
-		EnemyManager.SetLevel(1);
-		Play.Enter(p);
+		Player p = Play.ToLevel(1);
 		Renderer fader = GameObject.Find("Fader").GetComponent<Renderer>();
 		Assert.True(Play.Until(() => Spawned("TankPlasmaBall").Count > 0, 20f));
 		Assert.True(Play.Until(() => PlayerManager.curHP < 10, 40f));
@@ -122,12 +118,13 @@ public class BattleTests {
 		GameObject flyer = Spawned("Drone_Shoot")[0];
 		SWS.splineMoveMessagesD path = flyer.GetComponent<SWS.splineMoveMessagesD>();
 		p.Wait(4f);
-		for (int i = 0; i < 12 && !flyer.GetComponent<FlyingEnemyObjectController>().dying; i++) {
+		FlyingEnemyObjectController flight = flyer.GetComponent<FlyingEnemyObjectController>();
+		for (int i = 0; i < 12 && !flight.dying; i++) {
 			p.Look(flyer.transform.position + path.GetWaypointVelocity() * 2f);
 			p.Wait(0.5f);
 			p.Tap();
 		}
-		Assert.True(flyer.GetComponent<FlyingEnemyObjectController>().dying);
+		Assert.True(flight.dying);
 	}
 
 	[Fact]
@@ -158,9 +155,7 @@ public class BattleTests {
 
 	[Fact]
 	public void TowersShootTheirKindOfEnemyInBurstsAndCoolDownBlack() {
-		Player p = Play.Start();
-		EnemyManager.SetLevel(1);
-		Play.Enter(p);
+		Player p = Play.ToLevel(1);
 		Transform gun = Build("Gun_1", "Lot_4"), laser = Build("Laser_1", "Lot_3");
 		EnemyItem bomber = Hover("Bomber", new Vector3(10f, 45f, 115f)).GetComponent<EnemyItem>();
 		Assert.True(Play.Until(() => Spawned("Tank").Count > 0, 5f));

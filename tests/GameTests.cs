@@ -44,12 +44,8 @@ public class GameTests {
 
 	[Fact]
 	public void TheBossLandsAndItsBlastEndsTheLevelWithTheChallenges() {
-		Player p = Play.Start();
-		EnemyManager.SetLevel(2);
-		p.Tap();
-		p.Wait(20.5f);
-		p.Tap();
-		p.Wait(3f + 15.5f);
+		Player p = Play.ToLevel(2);
+		p.Wait(15f);
 		GameObject boss = GameObject.Find("BossShip");
 		Assert.Equal("BOSS", Play.Screen("RadarMode"));
 		for (int i = 0; i < 3; i++) PoolManager.Pools["Enemies"].Spawn("Fighter").GetComponent<EnemyObject>().ApplyDamage(100f, Vector3.zero);

@@ -23,6 +23,14 @@ static class Play {
 		return p;
 	}
 
+	/// <summary>Into the battle of that level (0-based).</summary>
+	public static Player ToLevel(int level) {
+		Player p = Start();
+		EnemyManager.SetLevel(level);
+		Enter(p);
+		return p;
+	}
+
 	/// <summary>Taps the title, rides up, taps the help away and waits the 3 s before the game starts.</summary>
 	public static void Enter(Player p) {
 		p.Tap();
