@@ -65,8 +65,11 @@ public class BombController : Explodeable
 				PlayerStructure ps = go.GetComponentInParent<PlayerStructure>();
 				ps.ApplyDamage(_ei.DMG);
 			} else if(go.layer == LayerMask.NameToLayer("EnergyShield")) {
-				// Each shield collider inside the radius applies shieldDamage once more.
-				PlayerManager.ApplyDamage(shieldDamage);
+				// Each shield collider inside the radius applies shieldDamage once more; the hit that
+				// empties the shield ends the game.
+				if(PlayerManager.ApplyDamage(shieldDamage)) {
+					GameManager.GameOver(false, false);
+				}
 			}
 		}
 	}

@@ -107,8 +107,8 @@ public class GunTowerController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Deals damage after each one-second wait, so a target leaving within the first second takes
-    /// none.
+    /// Deals damage after each one-second wait while canShoot, so a target leaving within the first
+    /// second takes none and a cooling tower keeps its target without hurting it.
     /// </summary>
     private IEnumerator DamageTarget() {
         while (currentTarget != null) {
@@ -121,7 +121,7 @@ public class GunTowerController : MonoBehaviour {
 
             yield return new WaitForSeconds(1);
 
-            if (_eo != null) {
+            if (_eo != null && canShoot) {
                 _eo.ApplyDamage(_dps, Vector3.zero);
              
                 // Visual

@@ -90,7 +90,8 @@ public class LaserTowerController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Damage lands once after each one-second wait, so a target leaving sooner takes none.
+    /// Damage lands once after each one-second wait while canShoot, so a target leaving sooner takes
+    /// none and a cooling tower keeps its target without hurting it.
     /// </summary>
     private IEnumerator DamageTarget() {
         while (currentTarget != null) {
@@ -103,7 +104,7 @@ public class LaserTowerController : MonoBehaviour {
 
             yield return new WaitForSeconds(1);
 
-            if (_eo != null) {
+            if (_eo != null && canShoot) {
                 _eo.ApplyDamage(_dps, Vector3.zero);
                 timeStamp = Time.time;
             }

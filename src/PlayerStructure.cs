@@ -74,6 +74,12 @@ public class PlayerStructure : HoverableObject
 		Repair();
 	}
 
+	// Sent by the pool: a structure spawned again comes whole.
+	void OnSpawned()
+	{
+		Repair();
+	}
+
 	public void Upgrade()
 	{
 		structureLevel += 1;

@@ -88,6 +88,21 @@ public class BaseTests {
 		Assert.True(Play.Until(() => GameManager.phase == GameManager.GamePhase.Battle, 40f));
 		p.Tap();
 		Assert.Null(Play.Screen("BuildStructure"));
+
+		built.ApplyDamage(20f);
+		GameManager.RestartGame();
+		p.Wait(1f);
+		Play.Enter(p);
+		p.Look("Lot_2");
+		for (int i = 0; i < 3; i++) p.Tap();
+		p.Wait(2f);
+		Confirm(p, "left");
+		Assert.Same(built, lot.GetComponent<EmptyStructure>().occupyingStructure);
+		p.Wait(0.5f);
+		p.Look(built.name);
+		p.Tap();
+		Assert.Null(Play.Screen("RepairBody"));
+		Assert.StartsWith("Upgrade for", Play.Screen("UpgradeBody"));
 	}
 
 	[Fact]

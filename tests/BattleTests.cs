@@ -92,6 +92,16 @@ public class BattleTests {
 		p.Wait(1.5f);
 		Assert.Equal(GameManager.GameMode.GameOver, GameManager.mode);
 		Assert.Equal("GAME OVER", Play.Screen("ConsoleTitle"));
+
+		p = Play.Start();
+		Object.FindObjectOfType<GameManager>().lowHealth = true;
+		Play.Enter(p);
+		EnemyManager.StartAirEnemy(BaseManager.GetRandomPath(3), new AttackWave { attackType = AttackWave.AttackType.Bomber });
+		float before = BaseManager.damageSustained;
+		Assert.True(Play.Until(() => PlayerManager.curHP == 0, 12f));
+		Assert.True(BaseManager.damageSustained > before);
+		p.Wait(1.5f);
+		Assert.Equal(GameManager.GameMode.GameOver, GameManager.mode);
 	}
 
 	[Fact]
@@ -164,16 +174,24 @@ public class BattleTests {
 		Assert.True(Play.Until(() => gunner.currentTarget == tank.gameObject, 20f));
 		float hp = tank.curHP;
 		p.Wait(3.2f);
-		Assert.Equal(hp - 3 * gunner.damage, tank.curHP);
+		float held = tank.curHP;
+		Assert.True(held <= hp - 2 * gunner.damage);
 		Assert.False(gunner.canShoot);
 		Assert.Equal(Color.black, gun.GetComponent<MeshRenderer>().materials[0].color);
-		p.Wait(2f);
+		p.Wait(1.7f);
+		Assert.Equal(held, tank.curHP);
+		p.Wait(1.3f);
 		Assert.True(gunner.canShoot);
+		Assert.True(tank.curHP < held);
 		Assert.Equal(bomber.HP, bomber.curHP);
 		LaserTowerController lasers = laser.GetComponent<LaserTowerController>();
 		Assert.True(Play.Until(() => lasers.currentTarget != null && lasers.currentTarget.name.StartsWith("Drone_Shoot("), 30f));
 		EnemyItem drone = lasers.currentTarget.GetComponent<EnemyItem>();
 		Assert.True(Play.Until(() => drone.curHP < drone.HP, 3f));
+		Assert.True(Play.Until(() => !lasers.canShoot, 3f));
+		held = drone.curHP;
+		Assert.False(Play.Until(() => drone.curHP < held, 1.9f));
+		Assert.Same(drone.gameObject, lasers.currentTarget);
 	}
 
 	[Fact]
