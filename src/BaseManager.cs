@@ -318,8 +318,8 @@ public class BaseManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Type 0 is the base paths, 1 sucker, 2 shooter, 3 bomber, 4 fighter; anything else returns
-    /// null. Every case checks numPaths, which counts only the base paths.
+    /// Type 0 is the base paths, 1 sucker, 2 shooter, 3 bomber, 4 fighter; anything else, or an
+    /// empty group, returns null.
     /// </summary>
     public static PathManager GetRandomPath(int type) {
         switch (type) {
@@ -327,16 +327,16 @@ public class BaseManager : MonoBehaviour {
                 if (numPaths == 0) { return null; }
                 return _paths[Random.Range(0, _paths.Length)];
             case 1:
-                if (numPaths == 0) { return null; }
+                if (_suckerPaths.Length == 0) { return null; }
                 return _suckerPaths[Random.Range(0, _suckerPaths.Length)];
             case 2:
-                if (numPaths == 0) { return null; }
+                if (_shooterPaths.Length == 0) { return null; }
                 return _shooterPaths[Random.Range(0, _shooterPaths.Length)];
             case 3:
-                if (numPaths == 0) { return null; }
+                if (_bomberPaths.Length == 0) { return null; }
                 return _bomberPaths[Random.Range(0, _bomberPaths.Length)];
             case 4:
-                if (numPaths == 0) { return null; }
+                if (_fighterPaths.Length == 0) { return null; }
                 return _fighterPaths[Random.Range(0, _fighterPaths.Length)];
             default:
                 return null;

@@ -49,16 +49,17 @@ public class Clock : MonoBehaviour
 		if(_paused)
 			return;
 		_timeLeft -= Time.deltaTime;
-		// The callback fires only once, then is cleared. Time is clamped to 0, so later frames
-		// keep showing 0.
+		// The callback fires only once: it is cleared and the time clamped to 0 before it runs, so a
+		// callback that starts the clock again keeps its new time and callback.
 		if(_timeLeft < 0.0f)
 		{
+			_timeLeft = 0.0f;
 			if(_timerCallback != null)
 			{
-				_timerCallback();	
+				System.Action callback = _timerCallback;
 				_timerCallback = null;		
+				callback();
 			}
-			_timeLeft = 0.0f;
 		}
 		SetText(TalrarexUtils.NiceTime(_timeLeft));
 	}

@@ -34,6 +34,11 @@ public class ConfigurableSmoketrail : MonoBehaviour
         _startingMovingSmokeParticleEmissionRate = movingSmokeParticles.emissionRate;
         _startingSparkParticleEmissionRate = sparkParticles.emissionRate;
         _startingStationarySmokeParticleEmissionRate = stationarySmokeParticles.emissionRate;
+    }
+
+    // Started on every enable, since OnDisable stops it when a pooled projectile is despawned.
+    public void OnEnable()
+    {
         StartCoroutine("UpdateEffect");
     }
 

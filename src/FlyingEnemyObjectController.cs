@@ -56,8 +56,7 @@ public class FlyingEnemyObjectController : EnemyObjectController {
 			GetComponent<Rigidbody>().isKinematic = false;
             GetComponent<Rigidbody>().WakeUp();
             // The fall starts at the path speed so the plunge carries on the flight's momentum.
-            // This uses smm before its null check further down.
-            GetComponent<Rigidbody>().velocity = smm.GetWaypointVelocity();
+            GetComponent<Rigidbody>().velocity = smm != null ? smm.GetWaypointVelocity() : Vector3.zero;
 			GetComponent<Rigidbody>().AddForce(force, ForceMode.Impulse);
             GetComponent<Rigidbody>().angularVelocity = Random.insideUnitSphere * (500.0f + Random.value * 20.0f);
 			Transform t = PoolManager.Pools["Explosions"].Spawn("DroneExplosion");

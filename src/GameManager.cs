@@ -155,12 +155,13 @@ public class GameManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Beams are stopped on every phase change, and the new phase is stored only after its handler
-	/// has run.
+	/// Beams are stopped on every phase change, and the new phase is stored before its handler runs,
+	/// so a phase the handler sets in turn stands.
 	/// </summary>
 	public static void SetPhase(GamePhase phase) {
 		//do some common clean up on entering new phase
 		BeamManager.Stop();
+		_phase = phase;
 
 		switch (phase) {
 		case GamePhase.EndBattle:
@@ -180,8 +181,6 @@ public class GameManager : MonoBehaviour {
 		case GamePhase.GameOver:
 			break;
 		}
-		
-		_phase = phase;
 	}
 
 	public enum GameMode {

@@ -33,6 +33,7 @@ public class GroundControllerTD : EnemyObjectController
 
 	public override void OnDespawned()
 	{
+		CancelInvoke("SetDestination");
 		agent.enabled = false;
 		base.OnDespawned();
 	}
@@ -49,9 +50,9 @@ public class GroundControllerTD : EnemyObjectController
             return;
         }
         currentDestination = BaseManager.GetEnemyEndPoint();
-        // Keeps picking until the end point differs from the spawn point; this never ends if the
-        // only end point is the spawn point.
-        while(currentDestination.position == spawnPoint.position)
+        // Keeps picking until the end point differs from the spawn point, at most 100 times, so a
+        // level whose only end point is the spawn point keeps it.
+        for(int tries = 0; tries < 100 && currentDestination.position == spawnPoint.position; tries++)
         {
             currentDestination = BaseManager.GetEnemyEndPoint();
         }

@@ -21,6 +21,7 @@ public class GunTowerController : MonoBehaviour {
     private EnemyObject _eo;
     private int _layerMask;
     private bool _isShooting = false;
+    private bool _coolingDown;
     private float _dps;
     private LineRenderer line;
 
@@ -52,6 +53,7 @@ public class GunTowerController : MonoBehaviour {
     /// </summary>
     public void OnSpawned() {
         StopShooting(null, true);
+        _coolingDown = false;
 
         if (isLaser) {
             line = gameObject.GetComponent<LineRenderer>();
@@ -70,7 +72,8 @@ public class GunTowerController : MonoBehaviour {
 
         rot = Quaternion.LookRotation(target.position - transform.position);
         rotE = rot.eulerAngles;
-        // Turns at most 200 degrees per second toward the target.
+        // Turns at most 200 degrees per second toward the target, and ends a return still under way.
+        StopCoroutine("ReturnToPosition");
         gun.transform.rotation = Quaternion.RotateTowards(gun.transform.rotation, Quaternion.Euler( rotE.x, rotE.y, rotE.z), 200 * Time.deltaTime);
 
         if (isLaser && canShoot) {
@@ -84,7 +87,7 @@ public class GunTowerController : MonoBehaviour {
 
     public void Reset(Vector3 dir) {
         StopShooting(null, true);
-        StartCoroutine(ReturnToPosition(dir));
+        StartCoroutine("ReturnToPosition", dir);
     }
 
     /// <summary>
@@ -187,9 +190,10 @@ public class GunTowerController : MonoBehaviour {
 
     /// <summary>
     /// Each call starts another period coroutine, so repeated trigger entries can run overlapping
-    /// cycles.
+    /// cycles; a call while cooling down is ignored, so the pause runs its full time.
     /// </summary>
     public void ShootingPeriod() {
+        if (_coolingDown) { return; }
         canShoot = true;
         _colorChanger.Reset();
         StartCoroutine("CoShootingPeriod");
@@ -208,7 +212,9 @@ public class GunTowerController : MonoBehaviour {
         if (!canShoot) { yield break; }
         _colorChanger.SetColorMaterial(ShaderManager.MaterialColor.Black);
         canShoot = false;
+        _coolingDown = true;
         yield return new WaitForSeconds(coolDownTime);
+        _coolingDown = false;
         ShootingPeriod();
     }
 

@@ -20,6 +20,7 @@ public class LaserTowerController : MonoBehaviour {
     public GameObject currentTarget;
     private EnemyObject _eo;
     private bool _isShooting = false;
+    private bool _coolingDown;
     private float _dps;
     private LineRenderer line;
 
@@ -43,6 +44,7 @@ public class LaserTowerController : MonoBehaviour {
     /// </summary>
     public void OnSpawned() {
         StopShooting(null, true);
+        _coolingDown = false;
         line = gameObject.GetComponent<LineRenderer>();
         _colorChanger.Reset();
     }
@@ -58,7 +60,8 @@ public class LaserTowerController : MonoBehaviour {
 
         rot = Quaternion.LookRotation(target.position - transform.position);
         rotE = rot.eulerAngles;
-        // Turns at most 200 degrees per second toward the target.
+        // Turns at most 200 degrees per second toward the target, and ends a return still under way.
+        StopCoroutine("ReturnToPosition");
         gun.transform.rotation = Quaternion.RotateTowards(gun.transform.rotation, Quaternion.Euler(rotE.x, rotE.y, rotE.z), 200 * Time.deltaTime);
 
         if (canShoot) {
@@ -70,7 +73,7 @@ public class LaserTowerController : MonoBehaviour {
 
     public void Reset(Vector3 dir) {
         StopShooting(null, true);
-        StartCoroutine(ReturnToPosition(dir));
+        StartCoroutine("ReturnToPosition", dir);
     }
 
     private IEnumerator ReturnToPosition(Vector3 dir) {
@@ -164,9 +167,10 @@ public class LaserTowerController : MonoBehaviour {
 
     /// <summary>
     /// Each call starts another period coroutine; the guard in CoolDown stops overlapping cycles
-    /// from stacking cooldowns.
+    /// from stacking cooldowns, and a call while cooling down is ignored.
     /// </summary>
     public void ShootingPeriod() {
+        if (_coolingDown) { return; }
         canShoot = true;
         _colorChanger.Reset();
         StartCoroutine("CoShootingPeriod");
@@ -181,7 +185,9 @@ public class LaserTowerController : MonoBehaviour {
         if (!canShoot) { yield break; }
         _colorChanger.SetColorMaterial(ShaderManager.MaterialColor.Black);
         canShoot = false;
+        _coolingDown = true;
         yield return new WaitForSeconds(coolDownTime);
+        _coolingDown = false;
         ShootingPeriod();
     }
 

@@ -63,8 +63,7 @@ public class TankController : GroundControllerTD
 
 	private IEnumerator AutoAim()
 	{
-		// The target position is sampled once, so the turret keeps facing where the head was when
-		// this started.
+		// The target position is sampled again on every pass, so the turret follows the head.
 		Vector3 target = _target.position;
 		float barrelRot = 0f;   
 		Quaternion newRotation = Quaternion.LookRotation(target - transform.position);
@@ -75,6 +74,7 @@ public class TankController : GroundControllerTD
 
 		while (true)
 		{
+			target = _target.position;
 			newRotation = Quaternion.LookRotation(target - transform.position);
 			angle = Quaternion.Angle(turret.rotation, newRotation);
 			newRotationEuler = newRotation.eulerAngles;
@@ -136,6 +136,10 @@ public class TankController : GroundControllerTD
 
     public void StartShot()
     {
+        // A shot already charging takes the place of this one, and this one holds off the check
+        // loop's, so each shot starts one more chain at most.
+        if (_shooting) { return; }
+        _shotTimestamp = Time.time;
         StartCoroutine("ShootAt");
     }
 
@@ -148,6 +152,7 @@ public class TankController : GroundControllerTD
 
     private IEnumerator ShootAt()
     {
+        StopCoroutine("Reset");
         _shooting = true;
         _beam.SetActive(true);
         yield return new WaitForSeconds(chargeTime);
@@ -166,9 +171,9 @@ public class TankController : GroundControllerTD
         proj.position = _beam.transform.position;
 		DroneProjectileController drone = proj.gameObject.GetComponent<DroneProjectileController>();
         drone.SetTarget(CardboardCameraBody.eyePos);
-        // After each shot the turret returns forward while Delay schedules another aim and shot
-        // after fireDelay.
-        StartCoroutine(Reset());
+        // After each shot the turret returns forward until the next shot charges, while Delay
+        // schedules another aim and shot after fireDelay.
+        StartCoroutine("Reset");
         StartCoroutine(Delay());
     }
 

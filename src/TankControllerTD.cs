@@ -37,6 +37,7 @@ public class TankControllerTD : EnemyObjectController
 	
 	public override void OnDespawned()
 	{
+		CancelInvoke("SetDestination");
 		base.OnDespawned();
 	}
 
@@ -59,9 +60,9 @@ public class TankControllerTD : EnemyObjectController
 
 	public void EndShooting()
 	{
-		// The loop ends after its current wait, so one more Fire may not happen but the pending
-		// wait still runs.
+		// The loop stops at once, so a StartShooting right after starts the only loop.
 		this._shooting = false;
+		this.StopCoroutine ("ShootAt");
 	}
 		
 	public void StartAiming (Vector3 target)

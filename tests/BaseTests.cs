@@ -25,6 +25,7 @@ public class BaseTests {
 		EnemyManager.KillAll();
 		p.Wait(0.5f);
 		Assert.Equal("LANDING", Play.Screen("RadarMode"));
+		Assert.Equal(GameManager.GamePhase.TankerLanding, GameManager.phase);
 		Assert.Equal(1, EnemyManager.level);
 		Assert.True(Play.Until(() => PlayerManager.money > 0, 6f));
 		Assert.Equal(600, PlayerManager.money);

@@ -102,6 +102,11 @@ public class BattleTests {
 		Assert.True(BaseManager.damageSustained > before);
 		p.Wait(1.5f);
 		Assert.Equal(GameManager.GameMode.GameOver, GameManager.mode);
+
+		p = Play.Start();
+		Hover("Tank", new Vector3(0f, 0f, 40f));
+		p.Wait(61f);
+		Assert.Equal(6, PlayerManager.curHP);
 	}
 
 	[Fact]
@@ -189,6 +194,7 @@ public class BattleTests {
 		EnemyItem drone = lasers.currentTarget.GetComponent<EnemyItem>();
 		Assert.True(Play.Until(() => drone.curHP < drone.HP, 3f));
 		Assert.True(Play.Until(() => !lasers.canShoot, 3f));
+		Hover("Drone_Shoot", laser.position + new Vector3(0f, 20f, 0f));
 		held = drone.curHP;
 		Assert.False(Play.Until(() => drone.curHP < held, 1.9f));
 		Assert.Same(drone.gameObject, lasers.currentTarget);

@@ -22,5 +22,8 @@ public class ClockTests {
 		Assert.Equal(1, calls);
 		Assert.Equal(0f, Clock.timeLeft);
 		Assert.Equal("0:00", clock.textMesh.text);
+		clock.StartClock(1f, () => clock.StartClock(2f, () => calls++));
+		Engine.Run(3.5f);
+		Assert.Equal(2, calls);
 	}
 }

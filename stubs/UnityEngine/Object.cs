@@ -114,8 +114,8 @@ namespace UnityEngine {
 		internal bool _awoken, _started, _onEnableDone;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) {
-			object r = Messages.Call(this, methodName, null, false);
+		public Coroutine StartCoroutine(string methodName, object value = null) {
+			object r = Messages.Call(this, methodName, value, false);
 			return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
 		}
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
