@@ -78,12 +78,12 @@ public class GunTarget : MonoBehaviour
 
     public void ShowNote(string note = null)
     {
-        // Cancels every pending invoke on this object, including a scheduled HideNote. _noteShown
-        // is never cleared, so only the first call shows a note.
-        CancelInvoke();
-
+        // _noteShown is never cleared, so only the first call shows a note; it cancels every
+        // pending invoke on this object before scheduling its HideNote.
         if (!_noteShown) _noteShown = true;
         else return;
+
+        CancelInvoke();
 
         _weaponNote.gameObject.SetActive(true);
         if (note != null) _weaponNote.text = note;

@@ -44,15 +44,14 @@ public class HUDManager : MonoBehaviour
 	public static void RemoveObject(GameObject obj) {
 		TrackingBox trackable = FindBox(obj);
 		if(trackable != null) {
-			// Removing only drops it from the list; the box object stays in the scene.
 			_trackables.Remove(trackable);
+			Destroy(trackable.gameObject);
 		}
 	}
 	
 	static TrackingBox FindBox(GameObject g) {
 		foreach(TrackingBox box in _trackables) {
-			// Compares against the box's own object, not the tracked object.
-			if(box.gameObject == g) {
+			if(box.trackedObject == g) {
 				return box;
 			}
 		}
@@ -64,6 +63,7 @@ public class HUDManager : MonoBehaviour
 			TrackingBox currentTrackingBox = (TrackingBox) _trackables[i];
 			if(!currentTrackingBox.isTrackableActive) {
 				_trackables.RemoveAt(i);
+				Destroy(currentTrackingBox.gameObject);
 				return true;
 			}
 		}

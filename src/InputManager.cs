@@ -108,6 +108,10 @@ public class InputManager : MonoBehaviour {
 		// attach our TouchEventCallback to the delegate
 	}
 
+	void OnDestroy() {
+		OVRTouchpad_TALRAREX.TouchHandler -= TouchEventCallback;
+	}
+
 	private void Update() {
 		if (_cardboard) {
 			// On Cardboard the tap flag is copied each frame, so it holds only while the Cardboard

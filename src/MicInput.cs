@@ -100,9 +100,9 @@ public class MicInput : MonoBehaviour
 
     void OnApplicationFocus( bool focus )
     {
-        // Focus changes only matter while the mic is on; losing focus stops recording, and
+        // Focus changes only matter with a microphone; losing focus stops recording, and
         // regaining focus restarts it.
-        if(!_micOn)
+        if(_device == null)
         {
             return;
         }

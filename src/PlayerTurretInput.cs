@@ -80,6 +80,12 @@ public class PlayerTurretInput : MonoBehaviour
 
     public void Update()
     {
+        // Like the input action, nothing happens while paused or outside the battle.
+        if(GameManager.paused || GameManager.mode != GameManager.GameMode.Gameplay || GameManager.phase != GameManager.GamePhase.Battle)
+        {
+            return;
+        }
+
         // On Cardboard a tap fires the locked missiles, and every other frame keeps scanning for
         // lock-on targets.
         if(GameManager.isCardboard)

@@ -33,10 +33,11 @@ public class ProjectedTrackerBox : MonoBehaviour
 			RemoveReticule();
 			return;
 		}
-		// The right eye is placed only if the left eye hit. A left-eye miss hides both reticules.
+		// The right eye is placed only if the left eye hit, and hidden when it misses. A left-eye
+		// miss hides both reticules.
 		if(PlaceReticule(leftReticule, CardboardCameraBody.leftEyePos.position))
 		{
-			PlaceReticule(rightReticule, CardboardCameraBody.rightEyePos.position);
+			if(!PlaceReticule(rightReticule, CardboardCameraBody.rightEyePos.position)) rightReticule.SetActive(false);
 		}else{
 			DisableReticule();
 		}

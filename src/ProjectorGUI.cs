@@ -54,7 +54,7 @@ public class ProjectorGUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Matches obj against the tracker box objects themselves, not the tracked targets.
+	/// Matches obj against the tracker box objects themselves and the tracked targets.
 	/// </summary>
 	public static void UntrackObject(GameObject obj)
 	{
@@ -63,7 +63,7 @@ public class ProjectorGUI : MonoBehaviour
 
 		foreach (ProjectedTrackerBox t in _trackables)
 		{
-			if (t.gameObject == obj)
+			if (t.gameObject == obj || t.trackedObject == obj)
 			{
 				_pool.Despawn(t.transform);
 				_trackables.Remove(t);

@@ -422,8 +422,9 @@ public class TalrarexCrosshair3D : MonoBehaviour
 
     public static void Hide()
     {
-        // Sets the colour directly, without going through the fade tween. The 2D target is hidden
-        // as well.
+        // Sets the colour directly, ending any fade tween first. The 2D target is hidden as well.
+        if (_singleton._tween != null) _singleton._tween.Kill();
+        _singleton._fadeState = FadeState.Done;
         _singleton.GetComponent<Renderer>().material.color = _singleton._fadeColor;
         _hidden = true;
 
@@ -433,6 +434,8 @@ public class TalrarexCrosshair3D : MonoBehaviour
 
     public static void Show()
     {
+        if (_singleton._tween != null) _singleton._tween.Kill();
+        _singleton._fadeState = FadeState.Done;
         _singleton.GetComponent<Renderer>().material.color = _singleton._startColor;
         _hidden = false;
 

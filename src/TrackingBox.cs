@@ -61,6 +61,9 @@ public class TrackingBox : Graphic {
 			return (_trackedObj.activeSelf);
 		}
 	}
+	public GameObject trackedObject {
+		get { return _trackedObj; }
+	}
 	public void SetTrackedObject(GameObject obj) {
 		_trackedObj = obj;
 		UpdateTrackingRect();

@@ -149,6 +149,11 @@ public class BattleTests {
 		Assert.Equal(PlayerManager.WeaponType.Missile, PlayerManager.curWeapon);
 		Assert.Equal("MISSILE", Play.Screen("Weapon"));
 		GameObject[] drones = { Hover("Fighter", new Vector3(-30f, 40f, 90f)), Hover("Fighter", new Vector3(-150f, 50f, 260f)), Hover("Fighter", new Vector3(15f, 31.5f, 10f)) };
+		p.Back();
+		p.Look(drones[0].name);
+		p.Wait(0.2f);
+		Assert.Equal(0, ProjectorGUI.numTracked);
+		p.Back();
 		foreach (GameObject d in drones) {
 			p.Look(d.name);
 			p.Wait(0.2f);
@@ -160,6 +165,10 @@ public class BattleTests {
 		p.Wait(11f);
 		Assert.Equal(2, StatTracker.droneKills);
 		Assert.False(drones[2].GetComponent<FlyingEnemyObjectController>().dying);
+		GameObject.Find("Mic").SendMessage("OnApplicationFocus", false);
+		GameObject.Find("Mic").SendMessage("OnApplicationFocus", true);
+		p.Shout();
+		Assert.Equal(PlayerManager.WeaponType.Beam, PlayerManager.curWeapon);
 	}
 
 	static Transform Build(string prefab, string lot) {

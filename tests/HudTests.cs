@@ -38,6 +38,11 @@ public class HudTests {
 		_target.transform.position = Vector3.forward * 30f;
 		Engine.Step();
 		Assert.Equal(last, tracker.transform.position);
+		GameObject other = new GameObject("Other");
+		HUDManager.TrackObject(other);
+		HUDManager.RemoveObject(other);
+		Engine.Step();
+		Assert.Null(Object.FindObjectOfType<TrackingBox>());
 		Assert.Empty(Engine.errors);
 	}
 

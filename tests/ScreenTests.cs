@@ -44,6 +44,7 @@ public class ScreenTests {
 		p.Wait(0.2f);
 		Assert.Equal(1f, r.material.color.a);
 
+		Play.Enter(p);
 		PlayerManager.ToggleWeapon();
 		GameObject enemy = new GameObject("Target");
 		enemy.layer = Scene.Layer("Enemy");
