@@ -16,19 +16,19 @@ public class Selectable : MonoBehaviour
 
 	public void Select()
 	{
-		_currentAttackSequence(true);
+		SetHighlight(true);
 	}
 	
 	public void Unselect()
 	{
-		_currentAttackSequence(false);
+		SetHighlight(false);
 	}
 
 	/// <summary>
 	/// Kills any running tween first. On, the colour loops to black and back, 0.33 s per leg,
 	/// indefinitely. Off, the start colour is restored.
 	/// </summary>
-	private void _currentAttackSequence(bool on)
+	private void SetHighlight(bool on)
 	{
 		if (_tween != null)
 		{

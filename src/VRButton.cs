@@ -55,12 +55,12 @@ public class VRButton : MonoBehaviour
 	
 	public void Hover()
 	{
-		_currentAttackSequence(true);
+		SetHighlight(true);
 	}
 	
 	public void UnHover()
 	{
-		_currentAttackSequence(false);
+		SetHighlight(false);
 	}
 	
 	/// <summary>
@@ -79,7 +79,7 @@ public class VRButton : MonoBehaviour
 	/// Does nothing if already in the requested state, so repeated hovers don't restart the 0.15 s
 	/// tween. It kills the running tween so two tweens never drive localScale at once.
 	/// </summary>
-	public void _currentAttackSequence(bool highlight)
+	public void SetHighlight(bool highlight)
 	{
 		if(highlight == _highlighted)
 			return;
