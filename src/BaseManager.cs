@@ -391,17 +391,17 @@ public class BaseManager : MonoBehaviour {
     }
 
     public static int GetExtraMissileAmmo() {
-        int mult = 0;
+        int ammo = 0;
         for (int i = 0; i < _empties.Length; i++) {
             if (_empties[i].occupyingStructure == null) {
                 continue;
             }
-            PowerplantStructure refinery = _empties[i].occupyingStructure.GetComponent<PowerplantStructure>();
-            if (refinery != null) {
-                mult += refinery.extraMissiles;
+            PowerplantStructure powerplant = _empties[i].occupyingStructure.GetComponent<PowerplantStructure>();
+            if (powerplant != null) {
+                ammo += powerplant.extraMissiles;
             }
         }
-        return mult;
+        return ammo;
     }
 
     public static void AddDamage(float damage) {

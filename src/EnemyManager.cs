@@ -434,9 +434,9 @@ public class EnemyManager : MonoBehaviour
         trans.transform.position = t.position;
         trans.transform.position -= offset;
 		trans.transform.rotation = t.rotation;
-        TankController gc = trans.GetComponent<TankController>();
-		gc.spawnPoint = t;
-		gc.SetPosition(trans.transform.position);
+        TankController tc = trans.GetComponent<TankController>();
+		tc.spawnPoint = t;
+		tc.SetPosition(trans.transform.position);
         return trans.gameObject.GetComponent<Collider>().bounds.size.z;
 	}
 
@@ -460,47 +460,47 @@ public class EnemyManager : MonoBehaviour
         {
             return null;
         }
-        Transform missileStruct = PoolManager.Pools["Enemies"].Spawn("EnemyMissile");
-		if(missileStruct == null) {
+        Transform missileTransform = PoolManager.Pools["Enemies"].Spawn("EnemyMissile");
+		if(missileTransform == null) {
 			return null;
 		}
-		EnemyProjectileController missile = missileStruct.gameObject.GetComponent<EnemyProjectileController>();
-        int side2 = Random.Range(0,3);
+		EnemyProjectileController missile = missileTransform.gameObject.GetComponent<EnemyProjectileController>();
+        int sideIndex = Random.Range(0,3);
         switch (side)
         {
             case AttackWave.AttackSide.Left:
-                side2 = 0;
+                sideIndex = 0;
                 break;
             case AttackWave.AttackSide.Front:
-                side2 = 1;
+                sideIndex = 1;
                 break;
             case AttackWave.AttackSide.Right:
-                side2 = 2;
+                sideIndex = 2;
                 break;
             case AttackWave.AttackSide.Populated:
-                side2 = Random.Range(0,3);
+                sideIndex = Random.Range(0,3);
                 // Only ends because IsTotallyDestroyed already ruled out all three sides being
                 // gone.
-                while (IsSideDestroyed(side2) == true)
+                while (IsSideDestroyed(sideIndex) == true)
                 {
-                    side2 = Random.Range(0, 3);
+                    sideIndex = Random.Range(0, 3);
                 }
                 break;
             default:
-                side2 = Random.Range(0,3); 
+                sideIndex = Random.Range(0,3); 
                 break;
         }
-		// A shared target keeps its own point, but the start point is still taken from side2.
+		// A shared target keeps its own point, but the start point is still taken from sideIndex.
 		if(ap != null) {
 			missile.targetPoint = ap.targetPos;
 		} else {
-			missile.targetPoint = GetTargetPoint(side2);
+			missile.targetPoint = GetTargetPoint(sideIndex);
 		}
-        missile.transform.position = GetStartPoint(side2);
+        missile.transform.position = GetStartPoint(sideIndex);
 		missile.StartMissile();
         _lastLaunch = Time.time;
         ++_activeMissiles;
-        // The returned side is the wave's setting, not the resolved side2.
+        // The returned side is the wave's setting, not the resolved sideIndex.
         return new AttackPositions(){side = side, targetPos = missile.targetPoint};
     }
 

@@ -264,8 +264,8 @@ public class GUIManager : MonoBehaviour
 		_currentStructure = s.gameObject;
 		// The prefab name is the object name up to the first "(". For example, "Tower(Clone)"
 		// gives "Tower".
-		int unPosTag = s.gameObject.name.IndexOf("(");
-		string prefabName = s.gameObject.name.Substring(0, unPosTag);
+		int parenIndex = s.gameObject.name.IndexOf("(");
+		string prefabName = s.gameObject.name.Substring(0, parenIndex);
 		InventoryObject currentObj = InventoryDatabase.GetInventoryObjectByPrefabName(prefabName);
 		InventoryObject newObj = InventoryDatabase.GetNextLevelObject(currentObj);
 
@@ -295,8 +295,8 @@ public class GUIManager : MonoBehaviour
 		}
 
 		GameObject repairModal = _singleton.HoverModals[(int)HoverModalType.Repair];
-		HoverRepairDialog uhd = repairModal.GetComponent<HoverRepairDialog>();
-		uhd.Setup(s);
+		HoverRepairDialog rhd = repairModal.GetComponent<HoverRepairDialog>();
+		rhd.Setup(s);
 		ShowHoverModal(repairModal);
 		AnalyticsManager.LogScreen("Repair");
 	}

@@ -33,7 +33,7 @@ public class InventoryDatabase : MonoBehaviour
         _itemDictionary = TextManager.GetLocalizedData("itemdatabase");
 
         // Ids come from load order, starting at 0, and replace any id read from the data.
-        int bonusId = 0;
+        int nextId = 0;
 
         _invDictionary = new Dictionary<string, InventoryObject>();
         _invDictionaryId = new Dictionary<int, InventoryObject>();
@@ -57,7 +57,7 @@ public class InventoryDatabase : MonoBehaviour
             InventoryObject tmp = BuildInventoryObjectFromDictionary((Dictionary<string, object>)kvp.Value);
 
             // hack: ids are not coming from the json for some reason 
-            tmp.objectId = bonusId++;
+            tmp.objectId = nextId++;
 
             TalrarexUtils.Log("res name: " + tmp.resourceName);
 
@@ -174,7 +174,7 @@ public class InventoryDatabase : MonoBehaviour
 		_invDictionary = new Dictionary<string, InventoryObject>();
 		_invDictionaryId = new Dictionary<int, InventoryObject>();
 
-        int bonusId = 0;		
+        int nextId = 0;		
 		
 		InventoryObject obj = ScriptableObject.CreateInstance<InventoryObject>();
 		
@@ -185,7 +185,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.cost = 10;
         obj.buildable = false;
         obj.upgradeable = false;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 		
@@ -196,7 +196,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.reqLvl = 1;
 		obj.cost = 10;
         obj.upgradeable = false;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 		
@@ -207,7 +207,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.reqLvl = 2;
 		obj.cost = 10;
         obj.upgradeable = false;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 
@@ -217,7 +217,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Gun";
 		obj.reqLvl = 0;
 		obj.cost = 150;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 		
@@ -227,7 +227,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Gun";
 		obj.reqLvl = 1;
 		obj.cost = 250;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 
@@ -237,7 +237,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Laser";
 		obj.reqLvl = 0;
 		obj.cost = 200;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 		
@@ -247,7 +247,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Laser";
 		obj.reqLvl = 1;
 		obj.cost = 400;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 
@@ -257,7 +257,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Refinery";
 		obj.reqLvl = 0;
 		obj.cost = 400;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 		
@@ -267,7 +267,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Refinery";
 		obj.reqLvl = 1;
 		obj.cost = 800;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 
@@ -277,7 +277,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Supply";
 		obj.reqLvl = 0;
 		obj.cost = 150;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
         obj.buildable = true;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
@@ -288,7 +288,7 @@ public class InventoryDatabase : MonoBehaviour
 		obj.objectName = "Supply";
 		obj.reqLvl = 1;
 		obj.cost = 250;
-        obj.objectId = bonusId++;
+        obj.objectId = nextId++;
 		_invDictionary.Add (obj.resourceName, obj);
 		_invDictionaryId.Add(obj.objectId, obj);
 
@@ -461,8 +461,8 @@ public class InventoryDatabase : MonoBehaviour
     {
         // Takes the name before "(", as in the "Gun_1(Clone)" form; a name with no "(" makes
         // Substring throw.
-        int paramIndex = s.gameObject.name.IndexOf("(");
-        string name = s.gameObject.name.Substring(0, paramIndex);
+        int parenIndex = s.gameObject.name.IndexOf("(");
+        string name = s.gameObject.name.Substring(0, parenIndex);
 
         InventoryObject invObj = InventoryDatabase.GetInventoryObjectByPrefabName(name);
 
@@ -471,8 +471,8 @@ public class InventoryDatabase : MonoBehaviour
 
     public static InventoryObject NextInventoryObjectForStructure(PlayerStructure s)
     {
-        int paramIndex = s.gameObject.name.IndexOf("(");
-        string name = s.gameObject.name.Substring(0, paramIndex);
+        int parenIndex = s.gameObject.name.IndexOf("(");
+        string name = s.gameObject.name.Substring(0, parenIndex);
 
         InventoryObject invObj = InventoryDatabase.GetInventoryObjectByPrefabName(name);
 

@@ -30,11 +30,11 @@ public class LaserTowerController : MonoBehaviour {
     private void Awake() {
         _colorChanger = gameObject.GetComponent<ColorChanger>();
 
-        LaserStructure bt = gameObject.GetComponent<LaserStructure>();
+        LaserStructure ls = gameObject.GetComponent<LaserStructure>();
 
         int level = 0;
 
-        level = bt.structureLevel;
+        level = ls.structureLevel;
         _damageMultiplier = 1f;
         _dps = _damageMultiplier * damage;
     }

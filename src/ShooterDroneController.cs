@@ -64,9 +64,9 @@ public class ShooterDroneController : FlyingEnemyObjectController
         SoundManager.PlaySFX("shot_hand_gun", false, 0f, 1f, 1f, transform.position);
         Transform proj = PoolManager.Pools["Enemies"].Spawn("DronePlasmaBall");
         proj.position = _beam.transform.position;
-        DroneProjectileController drone = proj.gameObject.GetComponent<DroneProjectileController>();
+        DroneProjectileController plasmaBall = proj.gameObject.GetComponent<DroneProjectileController>();
         // Plasma shots are aimed at the eye position, not at the target the drone is looking at.
-        drone.SetTarget(CardboardCameraBody.eyePos);
+        plasmaBall.SetTarget(CardboardCameraBody.eyePos);
     }
 
     public void StopShot()

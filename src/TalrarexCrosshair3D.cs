@@ -174,16 +174,16 @@ public class TalrarexCrosshair3D : MonoBehaviour
                 // hover state is not updated.
                 if (GameManager.paused)
                 {
-                    RaycastHit gguiHit;
-                    if (GUITrace(cameraPosition, cameraForward, out gguiHit))
+                    RaycastHit guiHit;
+                    if (GUITrace(cameraPosition, cameraForward, out guiHit))
                     {
                         // Pulled back toward the camera by offsetFromObjects so it does not sink
                         // into the surface, and turned to face the viewer. A hit 10 units away
                         // with offset 0.1 sits 9.9 units along the gaze.
-                        thisTransform.position = gguiHit.point + -cameraForward * offsetFromObjects;
+                        thisTransform.position = guiHit.point + -cameraForward * offsetFromObjects;
                         thisTransform.forward = -cameraForward;
 
-                        VRInputModule.SetTargetObject(gguiHit.collider.gameObject);
+                        VRInputModule.SetTargetObject(guiHit.collider.gameObject);
                     }
                     else
                     {

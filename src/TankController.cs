@@ -169,8 +169,8 @@ public class TankController : GroundControllerTD
 		SoundManager.PlaySFX("P_PK_RT_GunToAir", false, 0f, 1f, 1f, transform.position);
         Transform proj = PoolManager.Pools["Enemies"].Spawn("TankPlasmaBall");
         proj.position = _beam.transform.position;
-		DroneProjectileController drone = proj.gameObject.GetComponent<DroneProjectileController>();
-        drone.SetTarget(CardboardCameraBody.eyePos);
+		DroneProjectileController plasmaBall = proj.gameObject.GetComponent<DroneProjectileController>();
+        plasmaBall.SetTarget(CardboardCameraBody.eyePos);
         // After each shot the turret returns forward until the next shot charges, while Delay
         // schedules another aim and shot after fireDelay.
         StartCoroutine("Reset");
