@@ -267,14 +267,12 @@ public class BaseManager : MonoBehaviour {
             }
         }
 
-        float baseLeft = 0f;
         if (amountUsed < amount) {
             for (int i = 0; i < _batteries.Length; i++) {
                 BatteryStructure batt = _batteries[i];
                 if (batt.charge >= amount - amountUsed) {
                     amountUsed += batt.ConsumeNRG(amount - amountUsed);
                 }
-                baseLeft += batt.charge;
             }
         }
 

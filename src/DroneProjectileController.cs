@@ -18,7 +18,7 @@ public class DroneProjectileController : MonoBehaviour
 
     public void Awake()
 	{
-		_energyShieldLayer = LayerMask.NameToLayer("EnergyShield");;
+		_energyShieldLayer = LayerMask.NameToLayer("EnergyShield");
     }
 
     public void OnSpawned(SpawnPool pool)

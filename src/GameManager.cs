@@ -124,8 +124,8 @@ public class GameManager : MonoBehaviour {
 		case GameMode.Title:
 			// Pending Invoke calls and coroutines are cancelled so a delayed phase step cannot
 			// fire on the title.
-			base.CancelInvoke();
-			base.StopAllCoroutines();
+			CancelInvoke();
+			StopAllCoroutines();
 			GUIManager.HideHoverModal();
 			CockpitElevator.MoveToBottom();
 			GUIManager.ShowTitle();
@@ -215,7 +215,7 @@ public class GameManager : MonoBehaviour {
 		CockpitConsoleRadar.IncomingAlert();
 		// The game really starts three seconds later in StartNewGame; the phase is PreBattle
 		// meanwhile.
-		base.Invoke("StartNewGame", 3f);
+		Invoke("StartNewGame", 3f);
 		SetPhase(GamePhase.PreBattle);
 	}
 
@@ -251,7 +251,7 @@ public class GameManager : MonoBehaviour {
 		CockpitConsoleRadar.SetMode(CockpitConsoleRadar.RadarModes.Battle);
 		CockpitConsoleRadar.BattleRadar();
 		CockpitConsoleRadar.IncomingAlert();
-		base.Invoke("StartBattle", 3f);
+		Invoke("StartBattle", 3f);
 	}
 
 	/// <summary>

@@ -115,8 +115,6 @@ public class GunTowerController : MonoBehaviour {
     /// </summary>
     private IEnumerator DamageTarget() {
         while (currentTarget != null) {
-            float timeStamp = Time.time;
-
             if (!currentTarget.activeSelf) {
                 StopShooting(currentTarget, true);
                 yield return null;
@@ -128,8 +126,6 @@ public class GunTowerController : MonoBehaviour {
                 _eo.ApplyDamage(_dps, Vector3.zero);
              
                 // Visual
-                timeStamp = Time.time;
-
                 Vector3 pos = CastFromTurret(currentTarget);
                 FXManager.ImpactSpark(pos);
             }
@@ -224,8 +220,6 @@ public class GunTowerController : MonoBehaviour {
     /// </summary>
     public Vector3 CastFromTurret(GameObject target) {
         RaycastHit hit;
-        Vector3 severed = Vector3.zero;
-        Vector3 pos = Vector3.zero;
 
         if (Physics.Linecast(gun.transform.position, target.transform.position, out hit, _layerMask)) {
             return hit.point;

@@ -382,11 +382,11 @@ public class InventoryDatabase : MonoBehaviour
         // -1.
         if(objectType == -1)
         {
-            retArray.Sort(new TypeSorterClass() as IComparer);
+            retArray.Sort(new TypeSorterClass());
         }
         else
         {
-            retArray.Sort(new InventorySorterClass() as IComparer);
+            retArray.Sort(new InventorySorterClass());
         }
 
         return retArray;

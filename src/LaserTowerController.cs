@@ -98,8 +98,6 @@ public class LaserTowerController : MonoBehaviour {
     /// </summary>
     private IEnumerator DamageTarget() {
         while (currentTarget != null) {
-            float timeStamp = Time.time;
-
             if (!currentTarget.activeSelf) {
                 StopShooting(currentTarget, true);
                 yield return null;
@@ -109,7 +107,6 @@ public class LaserTowerController : MonoBehaviour {
 
             if (_eo != null && canShoot) {
                 _eo.ApplyDamage(_dps, Vector3.zero);
-                timeStamp = Time.time;
             }
         }
     }

@@ -24,8 +24,8 @@ public class PlayerTurretInput : MonoBehaviour
          // Layer mask holding the EnemyMissile, Enemy and FlyingEnemy layers; only these are hit
          // by the lock-on raycast.
          _layerMask = 1 << LayerMask.NameToLayer("EnemyMissile");
-         _layerMask |= 1 << (LayerMask.NameToLayer("Enemy") & 31);
-         _layerMask |= 1 << (LayerMask.NameToLayer("FlyingEnemy") & 31);
+         _layerMask |= 1 << LayerMask.NameToLayer("Enemy");
+         _layerMask |= 1 << LayerMask.NameToLayer("FlyingEnemy");
 
         // Subscribed here and removed in OnDestroy, so a destroyed instance is never called by
         // InputManager.

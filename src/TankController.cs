@@ -65,9 +65,7 @@ public class TankController : GroundControllerTD
 	{
 		// The target position is sampled again on every pass, so the turret follows the head.
 		Vector3 target = _target.position;
-		float barrelRot = 0f;   
 		Quaternion newRotation = Quaternion.LookRotation(target - transform.position);
-		float angle = Quaternion.Angle(turret.rotation, newRotation);
 		Vector3 newRotationEuler = newRotation.eulerAngles;
 		newRotationEuler.x = 0f;
 		newRotationEuler.z = 0f;
@@ -76,12 +74,10 @@ public class TankController : GroundControllerTD
 		{
 			target = _target.position;
 			newRotation = Quaternion.LookRotation(target - transform.position);
-			angle = Quaternion.Angle(turret.rotation, newRotation);
 			newRotationEuler = newRotation.eulerAngles;
 			newRotationEuler.x = 0f;
 			newRotationEuler.z = 0f;
 			newRotation = Quaternion.LookRotation(target - transform.position);
-			angle = Quaternion.Angle(turret.rotation, newRotation);
 			newRotationEuler = newRotation.eulerAngles;
 			// The yaw-only euler is overwritten by the full look rotation, so the turret also
 			// pitches toward the target.
