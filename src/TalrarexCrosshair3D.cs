@@ -149,7 +149,7 @@ public class TalrarexCrosshair3D : MonoBehaviour
         // were.
         if (_hidden) return;
 
-        if (_curReticle != 2)
+        if (_curReticle != (int)ReticleType.Gun)
         {
             _ammoCounter.text = PlayerManager.GetAmmoCount().ToString();
             if (_gt != null)
@@ -483,7 +483,7 @@ public class TalrarexCrosshair3D : MonoBehaviour
     {
         if (on)
         {
-            if (_curReticle != 2)
+            if (_curReticle != (int)ReticleType.Gun)
                 _ammoCounter.gameObject.SetActive(false);
             // Close mode shrinks the crosshair to 2.5% of its starting scale; for example, a scale
             // of 1 becomes 0.025.
@@ -491,7 +491,7 @@ public class TalrarexCrosshair3D : MonoBehaviour
         }
         else
         {
-            if (_curReticle != 2)
+            if (_curReticle != (int)ReticleType.Gun)
                 _ammoCounter.gameObject.SetActive(true);
             _singleton.transform.localScale = _singleton._startScale;
         }
@@ -573,25 +573,25 @@ public class TalrarexCrosshair3D : MonoBehaviour
         // material.
         switch (index)
         {
-            case 0:
+            case (int)ReticleType.Rocket:
                 _ammoCounter.gameObject.SetActive(true);
                 _gt.ShowName("ROCKET");
                 _gt.HideNote();
                 _gt.ShowAmmo();
                 break;
-            case 1:
+            case (int)ReticleType.Missile:
                 _ammoCounter.gameObject.SetActive(true);
                 _gt.ShowName("MISSILE");
                 _gt.ShowNote("tap when locked on");
                 _gt.ShowAmmo();
                 break;
-            case 2:
+            case (int)ReticleType.Gun:
                 _ammoCounter.gameObject.SetActive(false);
                 _gt.ShowName("GUN");
                 _gt.HideNote();
                 _gt.HideAmmo();
                 break;
-            case 3:
+            case (int)ReticleType._3Dsolid:
                 _ammoCounter.gameObject.SetActive(false);
                 _gt.HideAmmo();
                 _gt.HideNote();
