@@ -1,4 +1,4 @@
-// Builds the game's scene, its prefabs and the project settings in code: the engine's scene loading (shared SCENE.md).
+// Builds the game's scene, its prefabs and the project settings in code: the engine's scene loading.
 using System;
 using System.Collections.Generic;
 using PathologicalGames;
